@@ -39,7 +39,7 @@ namespace RedeVendaPos.Classes.PosLocalDepTipo
                     // KEYFIELD joins the two ids as text with no separator, so location 7 with
                     // type 15 gives "715".
                     sCampos.Append("LDT.IDLOCAL, LDT.IDDEPTIPO, L.NOME AS NMLOCAL, DT.NOME AS NMDEPTIPO, TO_CHAR(LDT.IDLOCAL) || TO_CHAR(LDT.IDDEPTIPO) AS KEYFIELD ");
-                    sFrom.Append("POSLOCAL LDT ");
+                    sFrom.Append("POSLOCALDEPTIPO LDT ");
                     sFrom.Append("INNER JOIN POSLOCAL L ON LDT.IDLOCAL = L.IDLOCAL ");
                     sFrom.Append("INNER JOIN POSDEPTIPO DT ON LDT.IDDEPTIPO = DT.IDDEPTIPO ");
 

@@ -1,0 +1,8 @@
+#!/usr/bin/env bash
+# Compila, recria o banco local, sobe o site (os testes HTTP usam-no) e roda os testes.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+dotnet build src/RedeVendaPos.csproj -nologo -v q
+bash scripts/db.sh
+bash scripts/site.sh
+dotnet test tests/RedeVendaPos.Tests/RedeVendaPos.Tests.csproj -nologo

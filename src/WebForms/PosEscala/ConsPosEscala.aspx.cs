@@ -1,0 +1,84 @@
+using System;
+using Utils.Classes;
+using RedeVendaPos.Library.MasterPages;
+using RedeVendaPos.Classes.PosEscala;
+
+namespace RedeVendaPos.WebForms.PosEscala
+{
+    /// <summary>
+    /// Consulta de escalas. Imprimir põe o relatório da escala selecionada na sessão
+    /// (XTRAREPORTS_CLASSE e XTRAREPORTS_DT) e abre o visualizador de relatórios.
+    /// </summary>
+    public partial class ConsPosEscala : ConsultaBase
+    {
+        public const string PaginaRelatorio = "/WebForms/Relatorio/VisualizaRelatorioWeb.aspx";
+
+        #region Eventos
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            ((Cadastro)Master).Titulo = "Escalas";
+            if (!IsPostBack)
+            {
+                Pesquisar();
+            }
+            else
+            {
+                BindGrid();
+            }
+        }
+
+        protected void btnPesquisar_Click(object sender, EventArgs e)
+        {
+            Pesquisar();
+        }
+
+        protected void btnImprimir_Click(object sender, EventArgs e)
+        {
+            for (int i = 0; i < grdEscala.VisibleRowCount; i++)
+            {
+                if (grdEscala.Selection.IsRowSelected(i))
+                {
+                    try
+                    {
+                        Session["XTRAREPORTS_CLASSE"] = "POS_ESCALA";
+                        Session["XTRAREPORTS_DT"] = new POSESCALA().GetPOSEscalaRel(grdEscala.GetRowValues(i, "IDESCALA").ToString());
+                    }
+                    catch (Exception ex)
+                    {
+                        Utilitarios.Alerta(grdEscala, Utilitarios.MensagemErro(ex));
+                        return;
+                    }
+                    Response.Redirect(PaginaRelatorio);
+                }
+            }
+            Utilitarios.Alerta(grdEscala, "Selecione na lista a escala que deseja imprimir!");
+        }
+
+        #endregion
+
+        #region Métodos
+
+        private void Pesquisar()
+        {
+            try
+            {
+                DadosPesquisa = new POSESCALA().GetPOSEscala(null, txtDescricao.Text, null, null, null);
+                BindGrid();
+            }
+            catch (Exception ex)
+            {
+                Utilitarios.Alerta(grdEscala, Utilitarios.MensagemErro(ex));
+            }
+        }
+
+        private void BindGrid()
+        {
+            grdEscala.KeyFieldName = "IDESCALA";
+            grdEscala.DataSource = DadosPesquisa;
+            grdEscala.DataBind();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in (substituto) for the maker's Utils library: Utils.Controls.TextBoxUtils, a TextBox
+// (caixa de texto) that names the column it edits (NomeCampo), whether it is required (Obrigatorio)
+// and the name shown in the validation message (Descricao). Utilitarios.ValidaPreenchimento and
+// PreparaInclusao/PreparaAlteracao/PreparaVisualizacao walk the page for these controls.
+using System.ComponentModel;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Utils.Controls
+{
+    [ToolboxData("<{0}:TextBoxUtils runat=\"server\"></{0}:TextBoxUtils>")]
+    public class TextBoxUtils : TextBox
+    {
+        /// <summary>
+        /// Coluna da linha (DataRow) que o controle preenche / de onde é preenchido.
+        /// </summary>
+        [DefaultValue("")]
+        public string NomeCampo
+        {
+            get { return (string)ViewState["NomeCampo"] ?? string.Empty; }
+            set { ViewState["NomeCampo"] = value; }
+        }
+
+        /// <summary>
+        /// Campo de preenchimento obrigatório.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool Obrigatorio
+        {
+            get { object o = ViewState["Obrigatorio"]; return o != null && (bool)o; }
+            set { ViewState["Obrigatorio"] = value; }
+        }
+
+        /// <summary>
+        /// Nome do campo mostrado na mensagem de validação.
+        /// </summary>
+        [DefaultValue("")]
+        public string Descricao
+        {
+            get { return (string)ViewState["Descricao"] ?? string.Empty; }
+            set { ViewState["Descricao"] = value; }
+        }
+    }
+}

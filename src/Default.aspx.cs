@@ -197,8 +197,8 @@ namespace RedeVendaPos
 
         /// <summary>
         /// Shows the inbox button only when the user has messages for this module. The messages are
-        /// loaded once and cached in the session, so later calls reuse that table and messages
-        /// arriving afterwards are not picked up here. Any exception, including a failed load, is
+        /// loaded once and cached in the session, so later calls reuse that table until the hidden
+        /// refresh (btnGeraPostBack) drops it. Any exception, including a failed load, is
         /// shown as an alert instead of breaking the home page.
         /// </summary>
         private void VerificarMensagem(decimal idUsuarioLogado, string siglaModulo)
@@ -251,6 +251,7 @@ namespace RedeVendaPos
         {
             // Called by the client callback after a popup closes, so that a message read there
             // stops driving the button and popup.
+            mensagemUsuario = null;
             VerificarMensagem(decimal.Parse(SessionsRep.GetSession(Page, Sessoes.IdUsuario_Logado).ToString()),
                 SessionsRep.GetSession(Page, Sessoes.Sigla_Modulo).ToString());
         }

@@ -88,6 +88,14 @@ namespace RedeVendaPos.Tests
             return m.Groups[1].Value;
         }
 
+        /// <summary>
+        /// Valor do cookie (nome) que o navegador guarda para o site, ou null.
+        /// </summary>
+        public string Cookie(string nome)
+        {
+            return cookies.GetCookies(new Uri(Site))[nome]?.Value;
+        }
+
         public Navegador Seguir()
         {
             Assert.True(Location != null, "A página não redirecionou: " + Url);

@@ -155,7 +155,7 @@ namespace RedeVendaPos.Classes.PosEscala
                     CampoPesquisa.AppendLine("P.NOMEPESSOA AS AGENTE, ");
                     CampoPesquisa.AppendLine("SUBSTR(PEA.HORAINI, 1, 2) || ':' || SUBSTR(PEA.HORAINI, 3, 2) AS HORAINI, ");
                     CampoPesquisa.AppendLine("SUBSTR(PEA.HORAFIM, 1, 2) || ':' || SUBSTR(PEA.HORAFIM, 3, 2) AS HORAFIM, ");
-                    CampoPesquisa.AppendLine("CASE WHEN PEA.SITUACAO = 1 THEN 'ATIVO' ELSE 'INATIV0' END SITAGENTE, ");
+                    CampoPesquisa.AppendLine("CASE WHEN PEA.SITUACAO = 1 THEN 'ATIVO' ELSE 'INATIVO' END SITAGENTE, ");
                     // The key joins the two ids with a dash. For example, schedule 12 with agent
                     // 345 gives "12-345".
                     CampoPesquisa.AppendLine("TO_CHAR(PEA.IDESCALA) || '-' || TO_CHAR(PEA.IDAGENTE) AS KEYFIELD ");

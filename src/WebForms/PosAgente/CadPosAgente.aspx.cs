@@ -778,6 +778,8 @@ namespace RedeVendaPos.WebForms.PosAgente
                     using (OracleConnection conn = new OracleConnection(ConfigurationManager.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString))
                     {
                         OracleTransaction trans = null;
+                        // Chaves antes da gravação: se ela falhar, voltam, para que o usuário corrija e grave de novo.
+                        decimal idAgenteAnterior = idAgente, idPessoaAnterior = idPessoa;
                         try
                         {
                             conn.Open();
@@ -809,8 +811,8 @@ namespace RedeVendaPos.WebForms.PosAgente
                                                                             null,
                                                                             Convert.ToDateTime(txtDataNascimento.Text),
                                                                             rbSexo.SelectedValue,
-                                                                            string.IsNullOrEmpty(txtNomeMae.Text) ? null : txtNomeMae.Text,
                                                                             string.IsNullOrEmpty(txtNomePai.Text) ? null : txtNomePai.Text,
+                                                                            string.IsNullOrEmpty(txtNomeMae.Text) ? null : txtNomeMae.Text,
                                                                             txtRGNumero.Text,
                                                                             ddlRGUF.SelectedValue,
                                                                             Convert.ToDecimal(ddlRGOrgao.SelectedValue),
@@ -853,8 +855,8 @@ namespace RedeVendaPos.WebForms.PosAgente
                                                                 null,
                                                                 Convert.ToDateTime(txtDataNascimento.Text),
                                                                 rbSexo.SelectedValue,
-                                                                string.IsNullOrEmpty(txtNomeMae.Text) ? null : txtNomeMae.Text,
                                                                 string.IsNullOrEmpty(txtNomePai.Text) ? null : txtNomePai.Text,
+                                                                string.IsNullOrEmpty(txtNomeMae.Text) ? null : txtNomeMae.Text,
                                                                 txtRGNumero.Text,
                                                                 ddlRGUF.SelectedValue,
                                                                 Convert.ToDecimal(ddlRGOrgao.SelectedValue),
@@ -999,6 +1001,9 @@ namespace RedeVendaPos.WebForms.PosAgente
                                 trans.Rollback();
                             }
                             catch { }
+                            idAgente = idAgenteAnterior;
+                            idPessoa = idPessoaAnterior;
+                            InsereChavePaiFilhos();
                             throw;
                         }
                     }
@@ -1033,8 +1038,8 @@ namespace RedeVendaPos.WebForms.PosAgente
         }
 
         /// <summary>
-        /// Copies the person key returned by the insert into every child row, including rows
-        /// already marked as deleted.
+        /// Copies the person key returned by the insert into every child row not marked as
+        /// deleted (a deleted row can't be written, and it already carries its stored person).
         /// </summary>
         private void InsereChavePaiFilhos()
         {
@@ -1042,7 +1047,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             {
                 for (int i = 0; i < pessoaEndereco.Rows.Count; i++)
                 {
-                    pessoaEndereco[i].IDPESSOA = idPessoa;
+                    if (pessoaEndereco[i].RowState != DataRowState.Deleted) pessoaEndereco[i].IDPESSOA = idPessoa;
                 }
             }
 
@@ -1050,7 +1055,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             {
                 for (int i = 0; i < pessoaTelefone.Rows.Count; i++)
                 {
-                    pessoaTelefone[i].IDPESSOA = idPessoa;
+                    if (pessoaTelefone[i].RowState != DataRowState.Deleted) pessoaTelefone[i].IDPESSOA = idPessoa;
                 }
             }
 
@@ -1058,7 +1063,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             {
                 for (int i = 0; i < pessoaEnderecoEletronico.Rows.Count; i++)
                 {
-                    pessoaEnderecoEletronico[i].IDPESSOA = idPessoa;
+                    if (pessoaEnderecoEletronico[i].RowState != DataRowState.Deleted) pessoaEnderecoEletronico[i].IDPESSOA = idPessoa;
                 }
             }
         }

@@ -732,6 +732,8 @@ namespace RedeVendaPos.WebForms.PosAgente
                     using (OracleConnection Conexao = new OracleConnection(ConfigurationManager.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString))
                     {
                         OracleTransaction objTransacao = null;
+                        // Chaves antes da gravação: se ela falhar, voltam, para que o usuário corrija e grave de novo.
+                        decimal idAgenteAnterior = idAgente, idPessoaAnterior = idPessoa;
                         try
                         {
                             Conexao.Open();
@@ -932,6 +934,9 @@ namespace RedeVendaPos.WebForms.PosAgente
                             catch
                             {
                             }
+                            idAgente = idAgenteAnterior;
+                            idPessoa = idPessoaAnterior;
+                            InsereChavePaiFilhos();
                             throw;
                         }
                     }
@@ -967,8 +972,9 @@ namespace RedeVendaPos.WebForms.PosAgente
         }
 
         /// <summary>
-        /// Writes the new idPessoa into every child row. Assigning to an Added row keeps it Added,
-        /// so the insert paths in Salvar still pick it up.
+        /// Writes the new idPessoa into every child row not marked as deleted (a deleted row can't be
+        /// written). Assigning to an Added row keeps it Added, so the insert paths in Salvar still
+        /// pick it up.
         /// </summary>
         private void InsereChavePaiFilhos()
         {
@@ -976,7 +982,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             {
                 for (int i = 0; i < pessoaEndereco.Rows.Count; i++)
                 {
-                    pessoaEndereco[i].IDPESSOA = idPessoa;
+                    if (pessoaEndereco[i].RowState != DataRowState.Deleted) pessoaEndereco[i].IDPESSOA = idPessoa;
                 }
             }
 
@@ -984,7 +990,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             {
                 for (int i = 0; i < pessoaTelefone.Rows.Count; i++)
                 {
-                    pessoaTelefone[i].IDPESSOA = idPessoa;
+                    if (pessoaTelefone[i].RowState != DataRowState.Deleted) pessoaTelefone[i].IDPESSOA = idPessoa;
                 }
             }
 
@@ -992,7 +998,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             {
                 for (int i = 0; i < pessoaEnderecoEletronico.Rows.Count; i++)
                 {
-                    pessoaEnderecoEletronico[i].IDPESSOA = idPessoa;
+                    if (pessoaEnderecoEletronico[i].RowState != DataRowState.Deleted) pessoaEnderecoEletronico[i].IDPESSOA = idPessoa;
                 }
             }
         }

@@ -40,5 +40,15 @@ namespace Utils.Controls
             get { return (string)ViewState["Descricao"] ?? string.Empty; }
             set { ViewState["Descricao"] = value; }
         }
+
+        /// <summary>
+        /// O DropDownList do Mono, desabilitado, não escreve o atributo disabled: escreve-o aqui.
+        /// </summary>
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (!IsEnabled)
+                writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+            base.AddAttributesToRender(writer);
+        }
     }
 }

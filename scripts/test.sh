@@ -5,4 +5,7 @@ cd "$(dirname "$0")/.."
 dotnet build src/RedeVendaPos.csproj -nologo -v q
 bash scripts/db.sh
 bash scripts/site.sh
-dotnet test tests/RedeVendaPos.Tests/RedeVendaPos.Tests.csproj -nologo
+SAIDA=$(mktemp)
+dotnet test tests/RedeVendaPos.Tests/RedeVendaPos.Tests.csproj -nologo | tee "$SAIDA"
+# resumo numa linha simples: "N passed, N failed"
+sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' "$SAIDA"

@@ -1,8 +1,6 @@
 using System;
 using System.Configuration;
 using System.Data;
-using System.Text.RegularExpressions;
-using System.Web.UI;
 using System.Web.UI.WebControls;
 using Configuracoes.Classes.Pessoa;
 using Configuracoes.Classes.PessoaEndereco;
@@ -16,71 +14,13 @@ namespace RedeVendaPos.WebForms.PopUp
     /// tabela da sessão "pessoaEndereco" da página que o abriu. Nada vai ao banco daqui: a página
     /// grava tudo no seu Salvar. Ao salvar ou fechar chama a função CallBack da página (window.parent).
     /// </summary>
-    public partial class PopUpCadEndereco : ConsultaBase
+    public partial class PopUpCadEndereco : PopUpBase
     {
-        #region Declarações
+        public PopUpCadEndereco() : base("pessoaEndereco", "IdPessoaEndereco", "Endereço não encontrado!") { }
 
-        /// <summary>
-        /// Endereços em edição, compartilhados com a página do agente pela sessão.
-        /// </summary>
-        private DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable pessoaEndereco
-        {
-            set { Session.Add("pessoaEndereco", value); }
-            get { return (DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable)Session["pessoaEndereco"]; }
-        }
-
-        /// <summary>
-        /// Pessoa dona do endereço (0 para a pessoa ainda não gravada).
-        /// </summary>
-        private decimal idPessoa
-        {
-            get { return String.IsNullOrEmpty(Request.QueryString["IdPessoa"]) ? 0 : Convert.ToDecimal(Request.QueryString["IdPessoa"]); }
-        }
-
-        private decimal idPessoaEndereco
-        {
-            get { return String.IsNullOrEmpty(Request.QueryString["IdPessoaEndereco"]) ? 0 : Convert.ToDecimal(Request.QueryString["IdPessoaEndereco"]); }
-        }
-
-        #endregion
+        protected override Button BotaoSalvar { get { return btnSalvar; } }
 
         #region Eventos
-
-        protected void Page_Load(object sender, EventArgs e)
-        {
-            if (!IsPostBack)
-            {
-                try
-                {
-                    PreencherPais();
-                    PreencherUF();
-
-                    if (Utilitarios.GetAcao() == AcoesPagina.Alteracao)
-                    {
-                        DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow row = LinhaAlterada();
-                        if (row == null)
-                        {
-                            PreencherMunicipio(null);
-                            Utilitarios.Alerta(this, "Endereço não encontrado!");
-                            btnSalvar.Enabled = false;
-                            return;
-                        }
-
-                        // A lista de municípios é a da UF do endereço, antes de posicionar os controles
-                        PreencherMunicipio(row.IsUFNull() ? null : row.UF);
-                        Utilitarios.PreparaAlteracao(Page, row);
-                    }
-                    else
-                    {
-                        PreencherMunicipio(null);
-                    }
-                }
-                catch (Exception ex)
-                {
-                    Utilitarios.Alerta(this, Utilitarios.MensagemErro(ex));
-                }
-            }
-        }
 
         /// <summary>
         /// Troca da UF: refaz a lista de municípios, mantendo o escolhido se ele for da nova UF.
@@ -103,88 +43,33 @@ namespace RedeVendaPos.WebForms.PopUp
             }
         }
 
-        protected void btnSalvar_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                string msgErro = Utilitarios.ValidaPreenchimento(Page);
-                if (msgErro != String.Empty)
-                {
-                    Utilitarios.Alerta(this, msgErro);
-                    return;
-                }
-
-                if (pessoaEndereco == null)
-                    pessoaEndereco = new DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable();
-
-                DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow row;
-                if (Utilitarios.GetAcao() == AcoesPagina.Alteracao)
-                {
-                    row = LinhaAlterada();
-                    if (row == null)
-                    {
-                        Utilitarios.Alerta(this, "Endereço não encontrado!");
-                        return;
-                    }
-                    Utilitarios.ValidaPreenchimento(Page, row);
-                    PreencherDescricoes(row);
-                }
-                else
-                {
-                    // Chave provisória negativa; o Salvar da página a troca pela gerada no banco
-                    row = pessoaEndereco.NewPESSOAENDERECO_CONSULTARow();
-                    row.IDPESSOA = idPessoa;
-                    row.IDPESSOAENDERECO = NovaChave();
-                    Utilitarios.ValidaPreenchimento(Page, row);
-                    PreencherDescricoes(row);
-                    pessoaEndereco.AddPESSOAENDERECO_CONSULTARow(row);
-                }
-
-                ChamarCallBack();
-            }
-            catch (Exception ex)
-            {
-                Utilitarios.Alerta(this, Utilitarios.MensagemErro(ex));
-            }
-        }
-
-        protected void btnFechar_Click(object sender, EventArgs e)
-        {
-            ChamarCallBack();
-        }
-
         #endregion
 
         #region Métodos
 
-        private DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow LinhaAlterada()
+        protected override DataTable NovaTabela()
         {
-            if (pessoaEndereco == null)
-                return null;
-            return pessoaEndereco.FindByIDPESSOAIDPESSOAENDERECO(idPessoa, idPessoaEndereco);
+            return new DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable();
         }
 
-        /// <summary>
-        /// Menor chave da tabela (excluídas incluídas) menos 1, sempre negativa: -1, -2, ...
-        /// </summary>
-        private decimal NovaChave()
+        protected override void PreencherListas()
         {
-            decimal menor = 0;
-            foreach (DataRow dr in pessoaEndereco.Rows)
-            {
-                DataRowVersion versao = dr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
-                object valor = dr[pessoaEndereco.IDPESSOAENDERECOColumn, versao];
-                if (valor != DBNull.Value)
-                    menor = Math.Min(menor, Convert.ToDecimal(valor));
-            }
-            return menor - 1;
+            PreencherPais();
+            PreencherUF();
+
+            // A lista de municípios é a da UF do endereço alterado, antes de posicionar os controles
+            DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow row = null;
+            if (Utilitarios.GetAcao() == AcoesPagina.Alteracao)
+                row = (DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow)LinhaAlterada();
+            PreencherMunicipio(row == null || row.IsUFNull() ? null : row.UF);
         }
 
         /// <summary>
         /// Colunas só de exibição da grade (nomes de país, município e tipo, situação e principal).
         /// </summary>
-        private void PreencherDescricoes(DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow row)
+        protected override void PreencherDescricoes(DataRow linha)
         {
+            DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow row = (DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow)linha;
             row.NMPAIS = ddlPais.SelectedItem.Text;
             row.NMMUNICIPIO = ddlMunicipio.SelectedItem.Text;
             row.NMTIPO = ddlTipo.SelectedItem.Text;
@@ -236,19 +121,6 @@ namespace RedeVendaPos.WebForms.PopUp
 
             ddlMunicipio.Items.Clear();
             ddlMunicipio.Items.AddRange(Utilitarios.MontaListaDropDown(dt, "IDMUNICIPIO", "NOME"));
-        }
-
-        /// <summary>
-        /// Chama a função da página que abriu o popup (parâmetro CallBack), que religa as grades.
-        /// </summary>
-        private void ChamarCallBack()
-        {
-            string callBack = Request.QueryString["CallBack"];
-            if (String.IsNullOrEmpty(callBack) || !Regex.IsMatch(callBack, @"^[A-Za-z_$][A-Za-z0-9_$]*$"))
-                return;
-
-            string script = "if (window.parent && window.parent != window && window.parent." + callBack + ") { window.parent." + callBack + "(window); }";
-            ScriptManager.RegisterStartupScript(this, GetType(), "CallBack", script, true);
         }
 
         #endregion

@@ -368,17 +368,6 @@ namespace Utils.Classes
                     }
                 }
             }
-            if (item == null && !String.IsNullOrEmpty(texto))
-            {
-                foreach (ListItem candidato in lista.Items)
-                {
-                    if (String.Equals(candidato.Value.Trim(), texto.Trim(), StringComparison.OrdinalIgnoreCase))
-                    {
-                        item = candidato;
-                        break;
-                    }
-                }
-            }
             if (item == null)
                 item = lista.Items.FindByValue(String.Empty);
 
@@ -413,17 +402,6 @@ namespace Utils.Classes
                 return DateTime.Parse(texto, cultura, DateTimeStyles.AllowWhiteSpaces);
             if (tipo == typeof(decimal))
                 return Decimal.Parse(texto, NumberStyles.Number, cultura);
-            if (tipo == typeof(double))
-                return Double.Parse(texto, NumberStyles.Float | NumberStyles.AllowThousands, cultura);
-            if (tipo == typeof(float))
-                return Single.Parse(texto, NumberStyles.Float | NumberStyles.AllowThousands, cultura);
-            if (tipo == typeof(bool))
-            {
-                string t = texto.Trim().ToUpperInvariant();
-                if (t == "1" || t == "S" || t == "SIM" || t == "TRUE") return true;
-                if (t == "0" || t == "N" || t == "NAO" || t == "NÃO" || t == "FALSE") return false;
-                throw new FormatException();
-            }
             return Convert.ChangeType(texto, tipo, cultura);
         }
 

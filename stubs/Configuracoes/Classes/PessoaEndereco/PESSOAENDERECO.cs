@@ -2,14 +2,10 @@
 // Configuracoes.Classes.PessoaEndereco.PESSOAENDERECO: reads a person's addresses (with the names of
 // country, municipality and type) and writes them to table PESSOAENDERECO.
 using System;
-using System.Configuration;
-using System.Data;
 using System.Data.OracleClient;
 using System.Globalization;
 using Npgsql;
 using NpgsqlTypes;
-using Utils.Classes;
-using static Utils.Classes.READ;
 
 namespace Configuracoes.Classes.PessoaEndereco
 {
@@ -22,13 +18,6 @@ namespace Configuracoes.Classes.PessoaEndereco
         /// </summary>
         public DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable getPessoaEnderecoByIdPessoa(decimal idPessoa)
         {
-            CamposPesq2 myCampoPesq = new CamposPesq2(1);
-            myCampoPesq.ListaCampos[0].NomeCampo = "E.IDPESSOA";
-            myCampoPesq.ListaCampos[0].NomeParametro = "idpessoa";
-            myCampoPesq.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
-            myCampoPesq.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
-            myCampoPesq.ListaCampos[0].ValorPesquisa = idPessoa.ToString(CultureInfo.InvariantCulture);
-
             string campos = "E.IDPESSOAENDERECO, E.IDPESSOA, E.IDPAIS, PA.NOME AS NMPAIS, E.UF, E.IDMUNICIPIO, M.NOME AS NMMUNICIPIO, "
                           + "E.LOGRADOURO, E.NUMERO, E.BAIRRO, E.COMPLEMENTO, E.CEP, "
                           + "E.SITUACAO, CASE WHEN E.SITUACAO = 1 THEN 'ATIVO' ELSE 'INATIVO' END AS DSSITUACAO, "
@@ -39,10 +28,8 @@ namespace Configuracoes.Classes.PessoaEndereco
                            + "INNER JOIN MUNICIPIO M ON E.IDMUNICIPIO = M.IDMUNICIPIO "
                            + "LEFT JOIN DOMINIO DT ON DT.DOMINIO = 'TIPOENDERECO' AND DT.VALOR = CAST(E.TIPO AS VARCHAR) ";
 
-            DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable myTable = new DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable();
-            READ.Pesquisar(myTable, tabelas, myCampoPesq, campos, "E.PRINCIPAL DESC, E.IDPESSOAENDERECO", null,
-                           ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
-            return myTable;
+            return PessoaContato.PesquisarPorPessoa(new DsPESSOAENDERECO.PESSOAENDERECO_CONSULTADataTable(), tabelas, campos,
+                                                    "E.IDPESSOA", idPessoa.ToString(CultureInfo.InvariantCulture), "E.PRINCIPAL DESC, E.IDPESSOAENDERECO");
         }
 
         /// <summary>
@@ -51,8 +38,7 @@ namespace Configuracoes.Classes.PessoaEndereco
         /// </summary>
         public void AtualizarPessoaEndereco(DsPESSOAENDERECO.PESSOAENDERECODataTable dt, OracleConnection cnx, OracleTransaction tran)
         {
-            ChavesProvisorias(dt, dt.IDPESSOAENDERECOColumn);
-            Utilitarios.Gravar(dt, cnx, tran, false);
+            PessoaContato.Gravar(dt, dt.IDPESSOAENDERECOColumn, cnx, tran);
         }
 
         /// <summary>
@@ -88,21 +74,5 @@ namespace Configuracoes.Classes.PessoaEndereco
         }
 
         #endregion
-
-        /// <summary>
-        /// Linhas incluídas trazem a chave provisória da memória: ela passa a um negativo distinto, que
-        /// o Gravar deixa para o banco gerar.
-        /// </summary>
-        private static void ChavesProvisorias(DataTable dt, DataColumn chave)
-        {
-            decimal menor = 0;
-            foreach (DataRow dr in dt.Rows)
-                if (dr.RowState != DataRowState.Deleted && !(dr[chave] is DBNull))
-                    menor = Math.Min(menor, Convert.ToDecimal(dr[chave]));
-
-            foreach (DataRow dr in dt.Rows)
-                if (dr.RowState == DataRowState.Added && !(dr[chave] is DBNull) && Convert.ToDecimal(dr[chave]) > 0)
-                    dr[chave] = --menor;
-        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Web.UI;
+using DevExpress.Web;
 using RedeVendaPos.Classes;
 using Utils.Classes;
 
@@ -40,6 +41,29 @@ namespace RedeVendaPos
         {
             get { return (DataTable)SessionsRep.GetSession(Page, Sessoes.Dados_Pesquisa); }
             set { SessionsRep.AddSession(Page, Sessoes.Dados_Pesquisa, value); }
+        }
+
+        /// <summary>
+        /// Liga a grade da tela de consulta ao resultado da pesquisa (DadosPesquisa).
+        /// </summary>
+        protected void LigarGrade(ASPxGridView grade, string chave)
+        {
+            grade.KeyFieldName = chave;
+            grade.DataSource = DadosPesquisa;
+            grade.DataBind();
+        }
+
+        /// <summary>
+        /// Índice da primeira linha selecionada na grade, ou -1.
+        /// </summary>
+        protected static int LinhaSelecionada(ASPxGridView grade)
+        {
+            for (int i = 0; i < grade.VisibleRowCount; i++)
+            {
+                if (grade.Selection.IsRowSelected(i))
+                    return i;
+            }
+            return -1;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             }
             else
             {
-                BindGrid();
+                LigarGrade(grdAgente, "IDAGENTE");
             }
         }
 
@@ -54,7 +54,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
         protected void btnExcluir_Click(object sender, EventArgs e)
         {
-            int linha = LinhaSelecionada();
+            int linha = LinhaSelecionada(grdAgente);
             if (linha < 0)
             {
                 Utilitarios.Alerta(grdAgente, "Selecione na lista o registro que deseja excluir!");
@@ -82,7 +82,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             {
                 DadosPesquisa = new POSAGENTE().GetPosAgente(null, null, txtNome.Text.Trim(), null, txtCNPJ.Text.Trim(), txtCPF.Text.Trim(),
                                                              null, null, null, null, null, null);
-                BindGrid();
+                LigarGrade(grdAgente, "IDAGENTE");
             }
             catch (Exception ex)
             {
@@ -90,32 +90,12 @@ namespace RedeVendaPos.WebForms.PosAgente
             }
         }
 
-        private void BindGrid()
-        {
-            grdAgente.KeyFieldName = "IDAGENTE";
-            grdAgente.DataSource = DadosPesquisa;
-            grdAgente.DataBind();
-        }
-
-        /// <summary>
-        /// Índice da primeira linha selecionada na lista, ou -1.
-        /// </summary>
-        private int LinhaSelecionada()
-        {
-            for (int i = 0; i < grdAgente.VisibleRowCount; i++)
-            {
-                if (grdAgente.Selection.IsRowSelected(i))
-                    return i;
-            }
-            return -1;
-        }
-
         /// <summary>
         /// NATUREZA 1 (pessoa física) abre CadPosAgente; as demais, CadPosAgentePJ.
         /// </summary>
         private void AbrirCadastro(AcoesPagina acao)
         {
-            int linha = LinhaSelecionada();
+            int linha = LinhaSelecionada(grdAgente);
             if (linha < 0)
             {
                 Utilitarios.Alerta(grdAgente, "Selecione na lista o registro que deseja abrir!");

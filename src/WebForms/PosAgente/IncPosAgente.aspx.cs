@@ -1,5 +1,5 @@
 using System;
-using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.UI;
 using Utils.Classes;
 using RedeVendaPos.Library.MasterPages;
@@ -35,7 +35,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             try
             {
                 bool fisica = rbNatureza.SelectedValue != "2";
-                string documento = SomenteDigitos(txtCPFCNPJ.Text);
+                string documento = Regex.Replace(txtCPFCNPJ.Text, "[^0-9]", "");
 
                 // Documento vazio ou com dígitos verificadores errados: fica na página
                 if (fisica && !Validacoes.ValidarCPF(documento))
@@ -89,24 +89,10 @@ namespace RedeVendaPos.WebForms.PosAgente
             foreach (DsPESSOA.PessoaRow pessoa in pessoaDT)
             {
                 string doc = fisica ? (pessoa.IsCPFNull() ? null : pessoa.CPF) : (pessoa.IsCNPJNull() ? null : pessoa.CNPJ);
-                if (SomenteDigitos(doc) == documento)
+                if (Regex.Replace(doc ?? "", "[^0-9]", "") == documento)
                     return pessoa.IDPESSOA.ToString();
             }
             return null;
-        }
-
-        private static string SomenteDigitos(string texto)
-        {
-            StringBuilder sb = new StringBuilder();
-            if (texto != null)
-            {
-                foreach (char c in texto)
-                {
-                    if (c >= '0' && c <= '9')
-                        sb.Append(c);
-                }
-            }
-            return sb.ToString();
         }
 
         #endregion

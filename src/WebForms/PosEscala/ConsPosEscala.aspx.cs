@@ -24,7 +24,7 @@ namespace RedeVendaPos.WebForms.PosEscala
             }
             else
             {
-                BindGrid();
+                LigarGrade(grdEscala, "IDESCALA");
             }
         }
 
@@ -35,24 +35,23 @@ namespace RedeVendaPos.WebForms.PosEscala
 
         protected void btnImprimir_Click(object sender, EventArgs e)
         {
-            for (int i = 0; i < grdEscala.VisibleRowCount; i++)
+            int linha = LinhaSelecionada(grdEscala);
+            if (linha < 0)
             {
-                if (grdEscala.Selection.IsRowSelected(i))
-                {
-                    try
-                    {
-                        Session["XTRAREPORTS_CLASSE"] = "POS_ESCALA";
-                        Session["XTRAREPORTS_DT"] = new POSESCALA().GetPOSEscalaRel(grdEscala.GetRowValues(i, "IDESCALA").ToString());
-                    }
-                    catch (Exception ex)
-                    {
-                        Utilitarios.Alerta(grdEscala, Utilitarios.MensagemErro(ex));
-                        return;
-                    }
-                    Response.Redirect(PaginaRelatorio);
-                }
+                Utilitarios.Alerta(grdEscala, "Selecione na lista a escala que deseja imprimir!");
+                return;
             }
-            Utilitarios.Alerta(grdEscala, "Selecione na lista a escala que deseja imprimir!");
+            try
+            {
+                Session["XTRAREPORTS_CLASSE"] = "POS_ESCALA";
+                Session["XTRAREPORTS_DT"] = new POSESCALA().GetPOSEscalaRel(grdEscala.GetRowValues(linha, "IDESCALA").ToString());
+            }
+            catch (Exception ex)
+            {
+                Utilitarios.Alerta(grdEscala, Utilitarios.MensagemErro(ex));
+                return;
+            }
+            Response.Redirect(PaginaRelatorio);
         }
 
         #endregion
@@ -64,19 +63,12 @@ namespace RedeVendaPos.WebForms.PosEscala
             try
             {
                 DadosPesquisa = new POSESCALA().GetPOSEscala(null, txtDescricao.Text, null, null, null);
-                BindGrid();
+                LigarGrade(grdEscala, "IDESCALA");
             }
             catch (Exception ex)
             {
                 Utilitarios.Alerta(grdEscala, Utilitarios.MensagemErro(ex));
             }
-        }
-
-        private void BindGrid()
-        {
-            grdEscala.KeyFieldName = "IDESCALA";
-            grdEscala.DataSource = DadosPesquisa;
-            grdEscala.DataBind();
         }
 
         #endregion

@@ -25,7 +25,7 @@ namespace RedeVendaPos.WebForms.PosTransportador
             }
             else
             {
-                BindGrid();
+                LigarGrade(grdTransportador, "IDTRANSPORTADOR");
             }
         }
 
@@ -51,15 +51,15 @@ namespace RedeVendaPos.WebForms.PosTransportador
 
         protected void btnExcluir_Click(object sender, EventArgs e)
         {
-            string id = IdSelecionado();
-            if (id == null)
+            int linha = LinhaSelecionada(grdTransportador);
+            if (linha < 0)
             {
                 Utilitarios.Alerta(grdTransportador, "Selecione na lista o registro que deseja excluir!");
                 return;
             }
             try
             {
-                DsPOSTRANSPORTADOR.POSTRANSPORTADORRow rowTrans = ((DsPOSTRANSPORTADOR.POSTRANSPORTADORDataTable)DadosPesquisa).FindByIDTRANSPORTADOR(Convert.ToDecimal(id));
+                DsPOSTRANSPORTADOR.POSTRANSPORTADORRow rowTrans = ((DsPOSTRANSPORTADOR.POSTRANSPORTADORDataTable)DadosPesquisa).FindByIDTRANSPORTADOR(Convert.ToDecimal(grdTransportador.GetRowValues(linha, "IDTRANSPORTADOR")));
                 new POSTRANSPORTADOR().Excluir(rowTrans, IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, Request.UserHostName, Request.Url.ToString());
                 Pesquisar();
             }
@@ -78,7 +78,7 @@ namespace RedeVendaPos.WebForms.PosTransportador
             try
             {
                 DadosPesquisa = new POSTRANSPORTADOR().GetPOSTransportador(null, txtNome.Text, ddlSituacao.SelectedValue);
-                BindGrid();
+                LigarGrade(grdTransportador, "IDTRANSPORTADOR");
             }
             catch (Exception ex)
             {
@@ -86,35 +86,15 @@ namespace RedeVendaPos.WebForms.PosTransportador
             }
         }
 
-        private void BindGrid()
-        {
-            grdTransportador.KeyFieldName = "IDTRANSPORTADOR";
-            grdTransportador.DataSource = DadosPesquisa;
-            grdTransportador.DataBind();
-        }
-
-        /// <summary>
-        /// Id da primeira linha selecionada na lista, ou null.
-        /// </summary>
-        private string IdSelecionado()
-        {
-            for (int i = 0; i < grdTransportador.VisibleRowCount; i++)
-            {
-                if (grdTransportador.Selection.IsRowSelected(i))
-                    return grdTransportador.GetRowValues(i, "IDTRANSPORTADOR").ToString();
-            }
-            return null;
-        }
-
         private void AbrirCadastro(AcoesPagina acao)
         {
-            string id = IdSelecionado();
-            if (id == null)
+            int linha = LinhaSelecionada(grdTransportador);
+            if (linha < 0)
             {
                 Utilitarios.Alerta(grdTransportador, "Selecione na lista o registro que deseja abrir!");
                 return;
             }
-            Response.Redirect(Utilitarios.Redirecionar(PaginaCadastro, acao, "Id", id));
+            Response.Redirect(Utilitarios.Redirecionar(PaginaCadastro, acao, "Id", grdTransportador.GetRowValues(linha, "IDTRANSPORTADOR").ToString()));
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Web.UI;
 
 namespace RedeVendaPos.Library.MasterPages
@@ -19,12 +20,22 @@ namespace RedeVendaPos.Library.MasterPages
 
         /// <summary>
         /// true: a tela seguinte (para a qual a página redireciona depois de gravar) mostra o aviso
-        /// de registro gravado; null: sem aviso. Fica na sessão por causa do redirecionamento.
+        /// de registro gravado; null: sem aviso. Vai num cookie, que acompanha o redirecionamento.
         /// </summary>
         public bool? Salvo
         {
-            get { return (bool?)Session["Salvo"]; }
-            set { Session["Salvo"] = value; }
+            get
+            {
+                HttpCookie cookie = Request.Cookies["Salvo"];
+                return cookie != null && cookie.Value == "1" ? true : (bool?)null;
+            }
+            set
+            {
+                HttpCookie cookie = new HttpCookie("Salvo", value == true ? "1" : "");
+                if (value != true)
+                    cookie.Expires = DateTime.Now.AddDays(-1);
+                Response.Cookies.Set(cookie);
+            }
         }
 
         protected override void OnPreRender(EventArgs e)

@@ -51,7 +51,9 @@ namespace RedeVendaPos.WebForms.PosEscala
                 Utilitarios.Alerta(grdEscala, Utilitarios.MensagemErro(ex));
                 return;
             }
-            Response.Redirect(PaginaRelatorio);
+            // Sem encerrar a resposta aqui: o redirecionamento só sai depois que a sessão com o
+            // relatório foi gravada, e o visualizador a encontra.
+            Response.Redirect(PaginaRelatorio, false);
         }
 
         #endregion

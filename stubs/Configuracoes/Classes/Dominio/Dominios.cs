@@ -18,8 +18,6 @@ namespace Configuracoes.Classes.Dominio
     /// </summary>
     public enum DomOrigemCadastroPessoa
     {
-        Aplicacao_Configuracoes = 1,
-        Aplicacao_Vendas = 2,
-        Importacao = 3
+        Aplicacao_Vendas = 2
     }
 }

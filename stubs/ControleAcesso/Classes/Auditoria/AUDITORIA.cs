@@ -15,8 +15,6 @@ namespace ControleAcesso.Classes.Auditoria
     /// </summary>
     public enum DomAcaoAuditoria
     {
-        INCLUSAO = 1,
-        ALTERACAO = 2,
         EXCLUSAO = 3
     }
 

@@ -322,7 +322,7 @@ namespace RedeVendaPos.Tests
         /// <summary>
         /// Uma gravação de filho que falha (e-mail maior que a coluna; o popup não limita) desfaz a
         /// transação inteira: nem pessoa nem agente ficam, e o e-mail continua na sessão. Corrigido (o
-        /// e-mail excluído da grade), o salvar seguinte grava.
+        /// e-mail excluído da grade), o salvar seguinte grava, com tipo de venda e usuário vazios como nulos.
         /// </summary>
         [Fact]
         public void Salvar_FalhaNumFilhoDesfazTudoEPermiteCorrigir()
@@ -331,7 +331,7 @@ namespace RedeVendaPos.Tests
             Navegador n = Navegador.Logado();
             n.Get(CadastroPF + "?acao=2&CPFCNPJ=" + cpf);
             PeloPopup(n, "btnIncluirEndElet", Campos(n, Aba, "3"), p => Campos(p, "ddlTipo", "1", "txtEndereco", new string('x', 250) + "@teste.com"));
-            Dictionary<string, string> geral = Campos(n, "txtNomeRSocial", nome, "txtDataNascimento", "01/02/1990");
+            Dictionary<string, string> geral = Campos(n, "txtNomeRSocial", nome, "txtDataNascimento", "01/02/1990", "ddlAgenteVendaTipo", "", "ddlUsuario", "");
 
             n.Postar(n.Nome("btnSalvarFechar"), geral);
             Assert.Null(n.Location);
@@ -344,7 +344,7 @@ namespace RedeVendaPos.Tests
             Assert.False(NaGrade(n, "grdEnderecoEletronico", "-1"));
             n.Postar(n.Nome("btnSalvarFechar"), geral);
             Assert.True(n.Location != null, "Não gravou: " + Regex.Match(n.Html, "alert\\('[^']*'\\)").Value);
-            Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM PESSOAFISICA WHERE CPF = @p0", cpf));
+            Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM POSAGENTE WHERE CPF = @p0 AND IDAGENTEVENDATIPO IS NULL AND IDUSUARIO IS NULL", cpf));
         }
 
         /// <summary>
@@ -379,9 +379,10 @@ namespace RedeVendaPos.Tests
         #region Alteração, visualização e filhos
 
         /// <summary>
-        /// Alterar pela lista (pesquisa pelo C.P.F., NATUREZA 1 abre CadPosAgente): formulário vem do
+        /// Alterar pela lista (pesquisa pelo C.P.F. com pontuação, NATUREZA 1 abre CadPosAgente): formulário vem do
         /// agente; Alterar endereço sem linha marcada alerta; com a linha, o popup altera o endereço
-        /// na sessão; o salvar grava agente, pessoa e o endereço alterado.
+        /// na sessão; o salvar grava agente (sem tipo de venda e usuário, que continuam nulos), pessoa e o
+        /// endereço alterado.
         /// </summary>
         [Fact]
         public void Alterar_PelaListaComEnderecoAlterado()
@@ -391,7 +392,7 @@ namespace RedeVendaPos.Tests
             decimal idEndereco = Banco.Numero("SELECT IDPESSOAENDERECO FROM PESSOAENDERECO WHERE IDPESSOA = @p0", ids[1]);
             Navegador n = Navegador.Logado();
 
-            Pesquisar(n, "txtCPF", cpf);
+            Pesquisar(n, "txtCPF", Regex.Replace(cpf, "(...)(...)(...)", "$1.$2.$3-"));
             Assert.Contains(nome, n.Html);
             n.Postar(n.Nome("btnAlterar"), Campos(n, "grdAgente$sel", ids[0].ToString()));
             Assert.StartsWith(CadastroPF + "?acao=3&", n.Location);
@@ -421,14 +422,14 @@ namespace RedeVendaPos.Tests
 
             Assert.Equal(Lista + "?acao=1&IdAgente=" + ids[0], n.Location);
             Assert.Equal(novoNome, Banco.Valor("SELECT NOMEPESSOA FROM PESSOA WHERE IDPESSOA = @p0", ids[1]));
-            Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM POSAGENTE_CAD WHERE IDAGENTE = @p0 AND SITUACAO = 0 AND OBSERVACAO = 'ALTERADO'", ids[0]));
+            Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM POSAGENTE WHERE IDAGENTE = @p0 AND SITUACAO = 0 AND OBSERVACAO = 'ALTERADO' AND IDAGENTEVENDATIPO IS NULL AND IDUSUARIO IS NULL", ids[0]));
             Assert.Equal(cpf, Banco.Valor("SELECT CPF FROM PESSOAFISICA WHERE IDPESSOA = @p0", ids[1]));
             Assert.Equal(rua, Banco.Valor("SELECT LOGRADOURO FROM PESSOAENDERECO WHERE IDPESSOAENDERECO = @p0", idEndereco));
             Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM PESSOAENDERECO WHERE IDPESSOA = @p0", ids[1]));
         }
 
         /// <summary>
-        /// Visualizar pela lista (pesquisa pelo C.N.P.J., NATUREZA 2 abre CadPosAgentePJ): o
+        /// Visualizar pela lista (pesquisa pelo C.N.P.J. com pontuação, NATUREZA 2 abre CadPosAgentePJ): o
         /// formulário vem do agente, com a grade de endereços, e está todo travado.
         /// </summary>
         [Fact]
@@ -441,7 +442,7 @@ namespace RedeVendaPos.Tests
             Banco.Valor("INSERT INTO PESSOAENDERECO (IDPESSOA, IDPAIS, UF, IDMUNICIPIO, LOGRADOURO, SITUACAO, PRINCIPAL, TIPO) VALUES (@p0, 1, 'RJ', 3, 'AVENIDA DA VISTA', 1, 1, 2)", idPessoa);
             Navegador n = Navegador.Logado();
 
-            Pesquisar(n, "txtCNPJ", cnpj);
+            Pesquisar(n, "txtCNPJ", Regex.Replace(cnpj, "(..)(...)(...)(....)", "$1.$2.$3/$4-"));
             n.Postar(n.Nome("btnVisualizar"), Campos(n, "grdAgente$sel", idAgente.ToString()));
             Assert.StartsWith(CadastroPJ + "?acao=4&", n.Location);
             Assert.Equal(idPessoa.ToString(), Query(n.Location)["IdPessoa"]);

@@ -545,6 +545,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
                 ddlAgenteVendaTipo.Items.Clear();
                 ddlAgenteVendaTipo.Items.AddRange(posAgenteVendaTipo.GetListaPOSAgenteVendaTipo(null, null, situacao));
+                ddlAgenteVendaTipo.Items.Add("");
             }
             catch (Exception ex)
             {
@@ -560,6 +561,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
                 ddlUsuario.Items.Clear();
                 ddlUsuario.Items.AddRange(posAgenteVendaTipo.GetListaUsuarioColaboradorByIdEmpresa(null, situacao));
+                ddlUsuario.Items.Add("");
             }
             catch (Exception ex)
             {

@@ -509,6 +509,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
                 ddlAgenteVendaTipo.Items.Clear();
                 ddlAgenteVendaTipo.Items.AddRange(objNegocio.GetListaPOSAgenteVendaTipo(null, null, situacao));
+                ddlAgenteVendaTipo.Items.Add("");
             }
             catch (Exception ex)
             {

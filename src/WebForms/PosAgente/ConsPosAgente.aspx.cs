@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text.RegularExpressions;
 using Utils.Classes;
 using RedeVendaPos.Library.MasterPages;
 using RedeVendaPos.Classes.PosAgente;
@@ -80,7 +81,7 @@ namespace RedeVendaPos.WebForms.PosAgente
         {
             try
             {
-                DadosPesquisa = new POSAGENTE().GetPosAgente(null, null, txtNome.Text.Trim(), null, txtCNPJ.Text.Trim(), txtCPF.Text.Trim(),
+                DadosPesquisa = new POSAGENTE().GetPosAgente(null, null, txtNome.Text.Trim(), null, Regex.Replace(txtCNPJ.Text, "[^0-9]", ""), Regex.Replace(txtCPF.Text, "[^0-9]", ""),
                                                              null, null, null, null, null, null);
                 LigarGrade(grdAgente, "IDAGENTE");
             }

@@ -345,6 +345,19 @@ namespace RedeVendaPos.Tests
             n.Postar(n.Nome("btnSalvarFechar"), geral);
             Assert.True(n.Location != null, "Não gravou: " + Regex.Match(n.Html, "alert\\('[^']*'\\)").Value);
             Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM POSAGENTE WHERE CPF = @p0 AND IDAGENTEVENDATIPO IS NULL AND IDUSUARIO IS NULL", cpf));
+
+            // o mesmo no cadastro PJ
+            string cnpj = NovoCnpj();
+            n.Get(CadastroPJ + "?acao=2&CPFCNPJ=" + cnpj);
+            PeloPopup(n, "btnIncluirEndElet", Campos(n, Aba, "3"), p => Campos(p, "ddlTipo", "1", "txtEndereco", new string('x', 250) + "@teste.com"));
+            geral = Campos(n, "txtNomeRSocial", nome + " PJ", "ddlAgenteTipo", "1");
+            n.Postar(n.Nome("btnSalvarFechar"), geral);
+            Assert.Null(n.Location);
+            Assert.Equal(0, Banco.Numero("SELECT COUNT(*) FROM PESSOAJURIDICA WHERE CNPJ = @p0", cnpj));
+            n.Postar(n.Nome("btnExcluirEndElet"), Campos(n, Aba, "3", "grdEnderecoEletronico$sel", "-1"));
+            n.Postar(n.Nome("btnSalvarFechar"), geral);
+            Assert.True(n.Location != null, "Não gravou: " + Regex.Match(n.Html, "alert\\('[^']*'\\)").Value);
+            Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM POSAGENTE WHERE CNPJ = @p0 AND NOMEPESSOA = @p1", cnpj, nome + " PJ"));
         }
 
         /// <summary>
@@ -372,6 +385,20 @@ namespace RedeVendaPos.Tests
             Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM POSAGENTE_CAD WHERE IDPESSOA = @p0", ids[1]));
             Assert.Equal(0, Banco.Numero("SELECT COUNT(*) FROM PESSOAENDERECO WHERE IDPESSOAENDERECO = @p0", idEndereco));
             Assert.Equal(0, Banco.Numero("SELECT COUNT(*) FROM PESSOATELEFONE WHERE IDPESSOATELEFONE = @p0", idTelefone));
+
+            // o mesmo no cadastro PJ, para uma pessoa jurídica sem nome fantasia, com um endereço
+            decimal idPessoaPJ = Banco.Numero("INSERT INTO PESSOA (NOMEPESSOA, IDEMPRESA, IDUSUARIOREGISTRO, ORIGEMCADASTRO, NATUREZA) VALUES (@p0, 1, 1, 1, 2) RETURNING IDPESSOA", NomeUnico("PESSOA PJ COM ENDERECO"));
+            Banco.Valor("INSERT INTO PESSOAJURIDICA (IDPESSOA, CNPJ) VALUES (@p0, @p1)", idPessoaPJ, NovoCnpj());
+            idEndereco = Banco.Numero("INSERT INTO PESSOAENDERECO (IDPESSOA, IDPAIS, UF, IDMUNICIPIO, LOGRADOURO, NUMERO, SITUACAO, PRINCIPAL, TIPO) "
+                + "VALUES (@p0, 1, 'SP', 1, 'RUA DO TESTE', '1', 1, 1, 1) RETURNING IDPESSOAENDERECO", idPessoaPJ);
+            n.Get(CadastroPJ + "?acao=2&IdPessoa=" + idPessoaPJ);
+            n.Postar(n.Nome("btnExcluirEnd"), Campos(n, Aba, "1", "grdEndereco$sel", idEndereco.ToString()));
+            Assert.False(NaGrade(n, "grdEndereco", idEndereco.ToString()));
+            n.Postar(n.Nome("btnSalvarFechar"), Campos(n, "ddlAgenteTipo", "1"));
+
+            Assert.True(n.Location != null, "Não gravou: " + Regex.Match(n.Html, "alert\\('[^']*'\\)").Value);
+            Assert.Equal(1, Banco.Numero("SELECT COUNT(*) FROM POSAGENTE_CAD WHERE IDPESSOA = @p0", idPessoaPJ));
+            Assert.Equal(0, Banco.Numero("SELECT COUNT(*) FROM PESSOAENDERECO WHERE IDPESSOAENDERECO = @p0", idEndereco));
         }
 
         #endregion

@@ -329,7 +329,7 @@ namespace RedeVendaPos.Tests
 
             // região: a do local quando o agente está num local, senão a da escala do agente
             DsPOSESCALA.POSESCALAAGENTEDataTable agentes = c.GetPOSEscalaAgente("1", null, null);
-            Assert.Equal(new[] { "MARIA OLIVEIRA|ZONA SUL|09:00|12", "JOAO DA SILVA|CENTRO|08:00|11" },
+            Assert.Equal(new[] { "MARIA OLIVEIRA|ZONA SUL|09:00|1-2", "JOAO DA SILVA|CENTRO|08:00|1-1" },
                          agentes.Cast<DsPOSESCALA.POSESCALAAGENTERow>().Select(r => r.NMAGENTE + "|" + r.NMREGIAO + "|" + r.HORAINI + "|" + r.KEYFIELD));
             Assert.Equal("TERMINAL CENTRAL", c.GetPOSEscalaAgente("1", "1", "1")[0].NMLOCAL);
 
@@ -369,7 +369,7 @@ namespace RedeVendaPos.Tests
                          Transacao((cnx, tran) => { c.GravarEscalaAgente(dt, cnx, tran); return 0; });
 
                          dt = c.GetPOSEscalaAgente(id, null, "1");
-                         Assert.Equal(new[] { "PEDRO SANTOS|CAMPINAS NORTE|09:00|" + id + "3", "ALFA COMERCIO LTDA|CAMPINAS NORTE|09:00|" + id + "4" },
+                         Assert.Equal(new[] { "PEDRO SANTOS|CAMPINAS NORTE|09:00|" + id + "-3", "ALFA COMERCIO LTDA|CAMPINAS NORTE|09:00|" + id + "-4" },
                                       dt.Cast<DsPOSESCALA.POSESCALAAGENTERow>().Select(r => r.NMAGENTE + "|" + r.NMREGIAO + "|" + r.HORAINI + "|" + r.KEYFIELD));
                          Assert.Equal(new[] { "TER", "TER" }, c.GetPOSEscalaRel(id).Cast<DsPOSESCALA.POSESCALARELRow>().Select(r => r.DIASEM));
 
@@ -391,7 +391,7 @@ namespace RedeVendaPos.Tests
         public void LocalDepTipo_GravaEExclui()
         {
             POSLOCALDEPTIPO c = new POSLOCALDEPTIPO();
-            Assert.Equal(new[] { "TERMINAL CENTRAL|12" }, c.GetPOSLocalDepTipo("1", "2").Cast<DsPOSLOCALDEPTIPO.POSLOCALDEPTIPORow>().Select(r => r.NMLOCAL + "|" + r.KEYFIELD));
+            Assert.Equal(new[] { "TERMINAL CENTRAL|1-2" }, c.GetPOSLocalDepTipo("1", "2").Cast<DsPOSLOCALDEPTIPO.POSLOCALDEPTIPORow>().Select(r => r.NMLOCAL + "|" + r.KEYFIELD));
 
             string nomeLocal = Unico("RVP LOCAL ");
             decimal idLocal = Banco.Numero("INSERT INTO POSLOCAL (NOME, IDLOCALTIPO, IDREGIAO, SITUACAO) VALUES (@p0, 2, 3, 1) RETURNING IDLOCAL", nomeLocal);
@@ -411,7 +411,7 @@ namespace RedeVendaPos.Tests
             ListItem[] itens = c.GetListaPOSDepTipoByLocal(local);
             Assert.Equal(new[] { "1|CAIXA", "2|TESOURARIA" }, itens.Select(i => i.Value + "|" + i.Text));
             DsPOSLOCALDEPTIPO.POSLOCALDEPTIPORow linha = Assert.Single(c.GetPOSLocalDepTipo(local, "2").Cast<DsPOSLOCALDEPTIPO.POSLOCALDEPTIPORow>());
-            Assert.Equal(new[] { nomeLocal, "TESOURARIA", local + "2" }, new[] { linha.NMLOCAL, linha.NMDEPTIPO, linha.KEYFIELD });
+            Assert.Equal(new[] { nomeLocal, "TESOURARIA", local + "-2" }, new[] { linha.NMLOCAL, linha.NMDEPTIPO, linha.KEYFIELD });
 
             dt = c.GetPOSLocalDepTipo(local, null);
             dt[0].Delete();
@@ -592,6 +592,10 @@ namespace RedeVendaPos.Tests
             decimal envio = incluir(1, 2, 1, 2, numMalote, 0, null);
             decimal recebimento = incluir(2, 3, 2, 3, numMalote, 0, null);
             Assert.True(recebimento > envio);
+            // duas sangrias ligadas ao movimento não repetem o histórico
+            for (int i = 0; i < 2; i++)
+                Banco.Valor("INSERT INTO POSMOVSANGRIA (IDMOV, IDSANGRIA) VALUES (@p0, @p1)",
+                            idMov, Banco.Numero("INSERT INTO POSSANGRIA (DATA, VALOR) VALUES (LOCALTIMESTAMP, 10) RETURNING IDSANGRIA"));
 
             Func<DsPOSMOV.POSMOVHISTDataTable, decimal[]> hist = dt => dt.Cast<DsPOSMOV.POSMOVHISTRow>().Select(r => r.IDMOVHIST).ToArray();
             Assert.Equal(new[] { recebimento, envio }, hist(c.GetPOSMovHist(mov, null, null, null)));

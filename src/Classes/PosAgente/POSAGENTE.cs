@@ -533,10 +533,9 @@ namespace RedeVendaPos.Classes.PosAgente
                     }
                     catch (Exception e)
                     {
-                        // This catch calls Rollback on tran. If Open or BeginTransaction fails,
-                        // tran is still null here and that call throws instead of the original
-                        // error.
-                        tran.Rollback();
+                        // If Open or BeginTransaction failed, tran is still null and there is
+                        // nothing to roll back; the original error is rethrown.
+                        if (tran != null) tran.Rollback();
                         throw new Exception(e.Message);
                     }
                 }

@@ -328,9 +328,9 @@ namespace RedeVendaPos.Classes.PosEscala
                     CampoPesquisa.AppendLine("CASE WHEN EA.IDLOCAL IS NOT NULL THEN RL.NOME ELSE R.NOME END AS NMREGIAO, EA.SITUACAO, ");
                     CampoPesquisa.AppendLine("SUBSTR(EA.HORAINI, 1, 2) || ':' || SUBSTR(EA.HORAINI, 3, 2) AS HORAINI,");
                     CampoPesquisa.AppendLine("SUBSTR(EA.HORAFIM, 1, 2) || ':' || SUBSTR(EA.HORAFIM, 3, 2) AS HORAFIM,");
-                    // There is no separator here. Schedule 12 with agent 345 gives "12345", and so
-                    // does schedule 123 with agent 45.
-                    CampoPesquisa.AppendLine("TO_CHAR(EA.IDESCALA) || TO_CHAR(EA.IDAGENTE) AS KEYFIELD");
+                    // The key joins the two ids with a dash, as in the report query: schedule 12
+                    // with agent 345 gives "12-345", apart from schedule 123 with agent 45.
+                    CampoPesquisa.AppendLine("TO_CHAR(EA.IDESCALA) || '-' || TO_CHAR(EA.IDAGENTE) AS KEYFIELD");
 
                     // Append adds no separator, so each fragment needs its trailing space to keep
                     // the clauses apart.

@@ -36,9 +36,9 @@ namespace RedeVendaPos.Classes.PosLocalDepTipo
                     StringBuilder sCampos = new StringBuilder();
                     StringBuilder sFrom = new StringBuilder();
 
-                    // KEYFIELD joins the two ids as text with no separator, so location 7 with
-                    // type 15 gives "715".
-                    sCampos.Append("LDT.IDLOCAL, LDT.IDDEPTIPO, L.NOME AS NMLOCAL, DT.NOME AS NMDEPTIPO, TO_CHAR(LDT.IDLOCAL) || TO_CHAR(LDT.IDDEPTIPO) AS KEYFIELD ");
+                    // KEYFIELD joins the two ids as text with a dash, so location 7 with type 15
+                    // gives "7-15", apart from location 71 with type 5.
+                    sCampos.Append("LDT.IDLOCAL, LDT.IDDEPTIPO, L.NOME AS NMLOCAL, DT.NOME AS NMDEPTIPO, TO_CHAR(LDT.IDLOCAL) || '-' || TO_CHAR(LDT.IDDEPTIPO) AS KEYFIELD ");
                     sFrom.Append("POSLOCALDEPTIPO LDT ");
                     sFrom.Append("INNER JOIN POSLOCAL L ON LDT.IDLOCAL = L.IDLOCAL ");
                     sFrom.Append("INNER JOIN POSDEPTIPO DT ON LDT.IDDEPTIPO = DT.IDDEPTIPO ");

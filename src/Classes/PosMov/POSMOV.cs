@@ -247,12 +247,9 @@ namespace RedeVendaPos.Classes.PosMov
                     from.AppendLine("LEFT JOIN POSLOCAL LORG ON MH.IDLOCALORG = LORG.IDLOCAL ");
                     from.AppendLine("LEFT JOIN POSLOCAL LDST ON MH.IDLOCALDST = LDST.IDLOCAL ");
                     // The slip join is only used for the nosso número filter and column; a
-                    // movement with several linked slips repeats each history entry once per slip,
-                    // and the withdrawal join can multiply rows in the same way.
+                    // movement with several linked slips repeats each history entry once per slip.
                     from.AppendLine("LEFT JOIN POSMOVBOLETO MB ON MH.IDMOV = MB.IDMOV ");
                     from.AppendLine("LEFT JOIN POSBOLETO B ON MB.IDBOLETO = B.IDBOLETO ");
-                    from.AppendLine("LEFT JOIN POSMOVSANGRIA MS ON MH.IDMOV = MS.IDMOV ");
-                    from.AppendLine("LEFT JOIN POSSANGRIA S ON MS.IDSANGRIA = S.IDSANGRIA ");
 
                     // Entries are grouped by movement with the newest entry first within each
                     // movement.
@@ -500,9 +497,16 @@ namespace RedeVendaPos.Classes.PosMov
                 {
                     row.SetIDMOVHISTESTORNADONull();
                 }
-                // numMalote is assigned directly, so a null pouch number is stored as null, unlike
-                // Alterar, which also turns an empty string into null.
-                row.NUMMALOTE = numMalote;
+                // A null pouch number is stored as null, unlike Alterar, which also turns an empty
+                // string into null.
+                if (numMalote != null)
+                {
+                    row.NUMMALOTE = numMalote;
+                }
+                else
+                {
+                    row.SetNUMMALOTENull();
+                }
 
                 // The insert runs on the caller's connection and transaction, so it commits or
                 // rolls back together with any Alterar call made in the same transaction.

@@ -419,7 +419,10 @@ namespace RedeVendaPos.WebForms.PosAgente
                     if (dtPessoa != null && dtPessoa.Rows.Count > 0)
                     {
                         txtNomeRSocial.Text = dtPessoa[0].NOMEPESSOA;
-                        txtNomeFantasia.Text = dtPessoa[0].NOMEFANTASIA;
+                        if (!dtPessoa[0].IsNOMEFANTASIANull())
+                        {
+                            txtNomeFantasia.Text = dtPessoa[0].NOMEFANTASIA;
+                        }
                         txtCNPJ.Text = dtPessoa[0].CNPJ;
 
                         if (!dtPessoa[0].IsIESTADUALNull())

@@ -47,22 +47,22 @@ namespace RedeVendaPos.Classes.PosAgenteTipo
                     CamposPesq2 campos = new CamposPesq2(3);
                     campos.ListaCampos[0].NomeCampo = "AT.IDAGENTETIPO";
                     campos.ListaCampos[0].NomeParametro = "idagentetipo";
-                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.NUMERO;
-                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
                     // Id and status are matched exactly as numbers, while the name is matched as
                     // text with a LIKE on both sides.
                     campos.ListaCampos[0].ValorPesquisa = idAgenteTipo;
 
                     campos.ListaCampos[1].NomeCampo = "AT.NOME";
                     campos.ListaCampos[1].NomeParametro = "nome";
-                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.TEXTO;
-                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.LIKE_ANTES_DEPOIS;
+                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.stringCampo;
+                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.contem;
                     campos.ListaCampos[1].ValorPesquisa = nome;
 
                     campos.ListaCampos[2].NomeCampo = "AT.SITUACAO";
                     campos.ListaCampos[2].NomeParametro = "situacao";
-                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.NUMERO;
-                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = situacao;
 
 
@@ -125,7 +125,7 @@ namespace RedeVendaPos.Classes.PosAgenteTipo
 
                         trans = cn.BeginTransaction();
 
-                        Utilitarios.Gravar(null, dr, AcoesPagina.EXCLUIR, cn, trans);
+                        Utilitarios.Gravar(null, dr, AcoesPagina.Excluir, cn, trans);
 
                         trans.Commit();
 

@@ -34,20 +34,20 @@ namespace RedeVendaPos.Classes.PosAgenteVendaTipo
 
                     campos.ListaCampos[0].NomeCampo = "IDAGENTEVENDATIPO";
                     campos.ListaCampos[0].NomeParametro = "idagentevendatipo";
-                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.INT;
-                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idAgenteVendaTipo;
 
                     campos.ListaCampos[1].NomeCampo = "NOME";
                     campos.ListaCampos[1].NomeParametro = "nome";
-                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.VARCHAR;
-                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.QUALQUER_PARTE;
+                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.stringCampo;
+                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.contem;
                     campos.ListaCampos[1].ValorPesquisa = nome;
 
                     campos.ListaCampos[2].NomeCampo = "SITUACAO";
                     campos.ListaCampos[2].NomeParametro = "situacao";
-                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.INT;
-                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = situacao;
 
                     READ.Pesquisar(
@@ -109,7 +109,7 @@ namespace RedeVendaPos.Classes.PosAgenteVendaTipo
 
                         // A null page is passed because the row to delete is already supplied and
                         // no form fields are read.
-                        Utilitarios.Gravar(null, dr, AcoesPagina.exclusao, cn, tr);
+                        Utilitarios.Gravar(null, dr, AcoesPagina.Excluir, cn, tr);
 
                         tr.Commit();
                     }

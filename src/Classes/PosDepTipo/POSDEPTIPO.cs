@@ -26,21 +26,21 @@ namespace RedeVendaPos.Classes.PosDepTipo
                     //ID
                     p.ListaCampos[0].NomeCampo = "DP.IDDEPTIPO";
                     p.ListaCampos[0].NomeParametro = "iddeptipo";
-                    p.ListaCampos[0].TipoCampo = READ.DomTipoCampo.NUMERO;
-                    p.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.IGUAL;
+                    p.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    p.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     p.ListaCampos[0].ValorPesquisa = idDepTipo;
                     //STRING
                     p.ListaCampos[1].NomeCampo = "DP.NOME";
                     p.ListaCampos[1].NomeParametro = "nome";
-                    p.ListaCampos[1].TipoCampo = READ.DomTipoCampo.STRING;
+                    p.ListaCampos[1].TipoCampo = READ.DomTipoCampo.stringCampo;
                     // The name matches by containment, while id and status must match exactly.
-                    p.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.CONTEM;
+                    p.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.contem;
                     p.ListaCampos[1].ValorPesquisa = nome;
                     //NUMERO
                     p.ListaCampos[2].NomeCampo = "DP.SITUACAO";
                     p.ListaCampos[2].NomeParametro = "situacao";
-                    p.ListaCampos[2].TipoCampo = READ.DomTipoCampo.NUMERO;
-                    p.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.IGUAL;
+                    p.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    p.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
                     p.ListaCampos[2].ValorPesquisa = situacao;
 
                     // Fills dt from POSDEPTIPO, aliased DP, with id, name and status, ordered by
@@ -95,7 +95,7 @@ namespace RedeVendaPos.Classes.PosDepTipo
                         // The transaction starts after the audit setup, so only the delete is
                         // committed or rolled back as one unit.
                         transaction = conn.BeginTransaction();
-                        Utilitarios.Gravar(null, dr, AcoesPagina.EXCLUIR, conn, transaction);
+                        Utilitarios.Gravar(null, dr, AcoesPagina.Excluir, conn, transaction);
                         transaction.Commit();
                     }
                     catch (Exception ex)

@@ -23,30 +23,30 @@ namespace RedeVendaPos.Classes.PosLocal
                     READ.CamposPesq2 campos = new READ.CamposPesq2(5);
                     campos.ListaCampos[0].NomeCampo = "L.IDLOCAL";
                     campos.ListaCampos[0].NomeParametro = "idlocal";
-                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idLocal;
                     campos.ListaCampos[1].NomeCampo = "L.NOME";
                     campos.ListaCampos[1].NomeParametro = "nome";
-                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.Texto;
-                    // Name uses a Like search while the id, status, type and region fields use
-                    // exact equality on positive integers.
-                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Like;
+                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.stringCampo;
+                    // Name uses a contains search while the id, status, type and region fields use
+                    // exact equality on numbers.
+                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.contem;
                     campos.ListaCampos[1].ValorPesquisa = nome;
                     campos.ListaCampos[2].NomeCampo = "L.SITUACAO";
                     campos.ListaCampos[2].NomeParametro = "situacao";
-                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = situacao;
                     campos.ListaCampos[3].NomeCampo = "L.IDLOCALTIPO";
                     campos.ListaCampos[3].NomeParametro = "idlocaltipo";
-                    campos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[3].ValorPesquisa = idLocalTipo;
                     campos.ListaCampos[4].NomeCampo = "L.IDREGIAO";
                     campos.ListaCampos[4].NomeParametro = "idregiao";
-                    campos.ListaCampos[4].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[4].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[4].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[4].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[4].ValorPesquisa = idRegiao;
                     StringBuilder primaryKeyFields = new StringBuilder();
                     StringBuilder from = new StringBuilder();
@@ -97,18 +97,18 @@ namespace RedeVendaPos.Classes.PosLocal
                     READ.CamposPesq2 campos = new READ.CamposPesq2(3);
                     campos.ListaCampos[0].NomeCampo = "PM.IDMOVTIPO";
                     campos.ListaCampos[0].NomeParametro = "idMovTipo";
-                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idMovTipo;
                     campos.ListaCampos[1].NomeCampo = "PM.IDMOVSTATUS";
                     campos.ListaCampos[1].NomeParametro = "idMovStatus";
-                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[1].ValorPesquisa = idMovStatus;
                     campos.ListaCampos[2].NomeCampo = "L.IDLOCALTIPO";
                     campos.ListaCampos[2].NomeParametro = "idLocalTipo";
-                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = idLocalTipo;
                     StringBuilder primaryKeyFields = new StringBuilder();
                     StringBuilder from = new StringBuilder();
@@ -154,7 +154,7 @@ namespace RedeVendaPos.Classes.PosLocal
                         AUDITORIA auditoria = new AUDITORIA();
                         auditoria.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", con, nivelIsolamento);
                         transaction = con.BeginTransaction();
-                        Utilitarios.Gravar((Control)null, dr, AcoesPagina.Delete, con, transaction);
+                        Utilitarios.Gravar((Control)null, dr, AcoesPagina.Excluir, con, transaction);
                         transaction.Commit();
                     }
                     catch (Exception ex)

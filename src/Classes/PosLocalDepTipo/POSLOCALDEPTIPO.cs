@@ -24,13 +24,13 @@ namespace RedeVendaPos.Classes.PosLocalDepTipo
                     READ.CamposPesq2 cp1 = new READ.CamposPesq2(5);
                     cp1.ListaCampos[0].NomeCampo = "LDT.IDLOCAL";
                     cp1.ListaCampos[0].NomeParametro = "idlocal";
-                    cp1.ListaCampos[0].TipoCampo = READ.DomTipoCampo.Numero;
-                    cp1.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    cp1.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    cp1.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     cp1.ListaCampos[0].ValorPesquisa = idLocal;
                     cp1.ListaCampos[1].NomeCampo = "LDT.IDDEPTIPO";
                     cp1.ListaCampos[1].NomeParametro = "iddeptipo";
-                    cp1.ListaCampos[1].TipoCampo = READ.DomTipoCampo.Numero;
-                    cp1.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    cp1.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    cp1.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
                     cp1.ListaCampos[1].ValorPesquisa = idDepTipo;
 
                     StringBuilder sCampos = new StringBuilder();

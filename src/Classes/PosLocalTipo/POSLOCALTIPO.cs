@@ -38,18 +38,18 @@ namespace RedeVendaPos.Classes.PosLocalTipo
                     // LIKE.
                     campos.ListaCampos[0].NomeCampo = "LT.IDLOCALTIPO";
                     campos.ListaCampos[0].NomeParametro = "idlocaltipo";
-                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.Numerico;
-                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idLocalTipo;
                     campos.ListaCampos[1].NomeCampo = "LT.NOME";
                     campos.ListaCampos[1].NomeParametro = "nome";
-                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.AlfaNumerico;
-                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.Like;
+                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.stringCampo;
+                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.contem;
                     campos.ListaCampos[1].ValorPesquisa = nome;
                     campos.ListaCampos[2].NomeCampo = "LT.SITUACAO";
                     campos.ListaCampos[2].NomeParametro = "situacao";
-                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.Numerico;
-                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.Igual;
+                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = situacao;
 
                     //Pesquisa os registro

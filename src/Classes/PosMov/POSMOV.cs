@@ -28,38 +28,38 @@ namespace RedeVendaPos.Classes.PosMov
                     READ.CamposPesq2 campos = new READ.CamposPesq2(6);
                     campos.ListaCampos[0].NomeCampo = "M.IDMOV";
                     campos.ListaCampos[0].NomeParametro = "idmov";
-                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idMov;
 
                     campos.ListaCampos[1].NomeCampo = "M.IDMOVTIPO";
                     campos.ListaCampos[1].NomeParametro = "idmovtipo";
-                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[1].ValorPesquisa = idMovTipo;
 
                     campos.ListaCampos[2].NomeCampo = "M.IDMOVSTATUS";
                     campos.ListaCampos[2].NomeParametro = "idmovstatus";
-                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = idMovStatus;
 
                     campos.ListaCampos[3].NomeCampo = "M.IDLOCAL";
                     campos.ListaCampos[3].NomeParametro = "idlocal";
-                    campos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[3].ValorPesquisa = idLocal;
 
                     campos.ListaCampos[4].NomeCampo = "M.IDAGENTE";
                     campos.ListaCampos[4].NomeParametro = "idagente";
-                    campos.ListaCampos[4].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[4].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[4].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[4].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[4].ValorPesquisa = idAgente;
 
                     campos.ListaCampos[5].NomeCampo = "M.NUMMALOTE";
                     campos.ListaCampos[5].NomeParametro = "nummalote";
-                    campos.ListaCampos[5].TipoCampo = READ.DomTipoCampo.String;
-                    campos.ListaCampos[5].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[5].TipoCampo = READ.DomTipoCampo.stringCampo;
+                    campos.ListaCampos[5].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[5].ValorPesquisa = numMalote;
 
                     StringBuilder campos1 = new StringBuilder();
@@ -195,26 +195,26 @@ namespace RedeVendaPos.Classes.PosMov
                     READ.CamposPesq2 campos = new READ.CamposPesq2(4);
                     campos.ListaCampos[0].NomeCampo = "MH.IDMOV";
                     campos.ListaCampos[0].NomeParametro = "idmov";
-                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idMov;
 
                     campos.ListaCampos[1].NomeCampo = "MH.IDMOVTIPO";
                     campos.ListaCampos[1].NomeParametro = "idmovtipo";
-                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[1].ValorPesquisa = idMovTipo;
 
                     campos.ListaCampos[2].NomeCampo = "MH.NUMMALOTE";
                     campos.ListaCampos[2].NomeParametro = "numMalote";
-                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.String;
-                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.stringCampo;
+                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = numMalote;
 
                     campos.ListaCampos[3].NomeCampo = "B.NOSSONUMERO";
                     campos.ListaCampos[3].NomeParametro = "nossoNumero";
-                    campos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.String;
-                    campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.stringCampo;
+                    campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[3].ValorPesquisa = nossoNumero;
 
                     StringBuilder campos1 = new StringBuilder();
@@ -278,14 +278,14 @@ namespace RedeVendaPos.Classes.PosMov
                     READ.CamposPesq2 campos = new READ.CamposPesq2(2);
                     campos.ListaCampos[0].NomeCampo = "MH.IDMOV";
                     campos.ListaCampos[0].NomeParametro = "idmov";
-                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idMov;
 
                     campos.ListaCampos[1].NomeCampo = "MH.IDAGENTE";
                     campos.ListaCampos[1].NomeParametro = "idagente";
-                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[1].ValorPesquisa = idAgente;
 
                     StringBuilder campos1 = new StringBuilder();
@@ -353,8 +353,8 @@ namespace RedeVendaPos.Classes.PosMov
                     READ.CamposPesq2 campos = new READ.CamposPesq2(1);
                     campos.ListaCampos[0].NomeCampo = "MH.IDMOV";
                     campos.ListaCampos[0].NomeParametro = "idmov";
-                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.InteiroPositivo;
-                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idMov;
 
                     StringBuilder campos1 = new StringBuilder();

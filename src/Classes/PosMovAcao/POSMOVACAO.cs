@@ -28,12 +28,12 @@ namespace RedeVendaPos.Classes.PosMovAcao
                 {
                     //Campos da pesquisa em tela
                     READ.CamposPesq2 listaDeCampos = new READ.CamposPesq2(4);
-                    listaDeCampos.ListaCampos[0].NomeCampo = "MA.IDMOVACAO"; listaDeCampos.ListaCampos[0].NomeParametro = "idmovstatus"; listaDeCampos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.Numerico; listaDeCampos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Exato; listaDeCampos.ListaCampos[0].ValorPesquisa = idMovAcao;
+                    listaDeCampos.ListaCampos[0].NomeCampo = "MA.IDMOVACAO"; listaDeCampos.ListaCampos[0].NomeParametro = "idmovstatus"; listaDeCampos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[0].ValorPesquisa = idMovAcao;
                     // The description uses TipoPesquisa Qualquer while the ids and situation use
                     // Exato, so only the description gets a looser match.
-                    listaDeCampos.ListaCampos[1].NomeCampo = "MA.DESCRICAO"; listaDeCampos.ListaCampos[1].NomeParametro = "descricao"; listaDeCampos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.String; listaDeCampos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Qualquer; listaDeCampos.ListaCampos[1].ValorPesquisa = descricao;
-                    listaDeCampos.ListaCampos[2].NomeCampo = "MA.IDMOVTIPO"; listaDeCampos.ListaCampos[2].NomeParametro = "idmovtipo"; listaDeCampos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.Numerico; listaDeCampos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.Exato; listaDeCampos.ListaCampos[2].ValorPesquisa = idMovTipo;
-                    listaDeCampos.ListaCampos[3].NomeCampo = "MA.SITUACAO"; listaDeCampos.ListaCampos[3].NomeParametro = "situacao"; listaDeCampos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.Numerico; listaDeCampos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.Exato; listaDeCampos.ListaCampos[3].ValorPesquisa = situacao;
+                    listaDeCampos.ListaCampos[1].NomeCampo = "MA.DESCRICAO"; listaDeCampos.ListaCampos[1].NomeParametro = "descricao"; listaDeCampos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.stringCampo; listaDeCampos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.contem; listaDeCampos.ListaCampos[1].ValorPesquisa = descricao;
+                    listaDeCampos.ListaCampos[2].NomeCampo = "MA.IDMOVTIPO"; listaDeCampos.ListaCampos[2].NomeParametro = "idmovtipo"; listaDeCampos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[2].ValorPesquisa = idMovTipo;
+                    listaDeCampos.ListaCampos[3].NomeCampo = "MA.SITUACAO"; listaDeCampos.ListaCampos[3].NomeParametro = "situacao"; listaDeCampos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[3].ValorPesquisa = situacao;
 
                     StringBuilder sqlCampos = new StringBuilder();
                     StringBuilder sqlFrom = new StringBuilder();
@@ -174,9 +174,9 @@ namespace RedeVendaPos.Classes.PosMovAcao
                 {
                     //Campos da pesquisa em tela
                     READ.CamposPesq2 listaDeCampos = new READ.CamposPesq2(2);
-                    listaDeCampos.ListaCampos[0].NomeCampo = "MACF.IDMOVACAO"; listaDeCampos.ListaCampos[0].NomeParametro = "idmovacao"; listaDeCampos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.Numerico; listaDeCampos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Exato; listaDeCampos.ListaCampos[0].ValorPesquisa = idMovAcao;
+                    listaDeCampos.ListaCampos[0].NomeCampo = "MACF.IDMOVACAO"; listaDeCampos.ListaCampos[0].NomeParametro = "idmovacao"; listaDeCampos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[0].ValorPesquisa = idMovAcao;
                                        
-                    listaDeCampos.ListaCampos[1].NomeCampo = "MACF.IDAGENTETIPOUSU"; listaDeCampos.ListaCampos[1].NomeParametro = "idAgenteTipousu"; listaDeCampos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.Numerico; listaDeCampos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Exato; listaDeCampos.ListaCampos[1].ValorPesquisa = idAgenteTipoUsu;
+                    listaDeCampos.ListaCampos[1].NomeCampo = "MACF.IDAGENTETIPOUSU"; listaDeCampos.ListaCampos[1].NomeParametro = "idAgenteTipousu"; listaDeCampos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[1].ValorPesquisa = idAgenteTipoUsu;
 
                     StringBuilder sqlCampos = new StringBuilder();
                     StringBuilder sqlFrom = new StringBuilder();

@@ -21,18 +21,18 @@ namespace RedeVendaPos.Classes.PosMovStatus
 					READ.CamposPesq2 camposPesq = new READ.CamposPesq2(3);
 					camposPesq.ListaCampos[0].NomeCampo = "MS.IDMOVSTATUS";
 					camposPesq.ListaCampos[0].NomeParametro = "idmovstatus";
-					camposPesq.ListaCampos[0].TipoCampo = READ.DomTipoCampo.Numerico;
-					camposPesq.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.Igual;
+					camposPesq.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+					camposPesq.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
 					camposPesq.ListaCampos[0].ValorPesquisa = idMovStatus;
 					camposPesq.ListaCampos[1].NomeCampo = "MS.DESCRICAO";
 					camposPesq.ListaCampos[1].NomeParametro = "descricao";
-					camposPesq.ListaCampos[1].TipoCampo = READ.DomTipoCampo.AlfaNumerico;
-					camposPesq.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Contendo;
+					camposPesq.ListaCampos[1].TipoCampo = READ.DomTipoCampo.stringCampo;
+					camposPesq.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.contem;
 					camposPesq.ListaCampos[1].ValorPesquisa = descricao;
 					camposPesq.ListaCampos[2].NomeCampo = "MS.SITUACAO";
 					camposPesq.ListaCampos[2].NomeParametro = "situacao";
-					camposPesq.ListaCampos[2].TipoCampo = READ.DomTipoCampo.Numerico;
-					camposPesq.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.Igual;
+					camposPesq.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
+					camposPesq.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
 					camposPesq.ListaCampos[2].ValorPesquisa = situacao;
 					// Results are ordered by description, so drop-down lists built from them come
 					// out alphabetical.

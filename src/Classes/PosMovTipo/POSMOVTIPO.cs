@@ -28,21 +28,21 @@ namespace RedeVendaPos.Classes.PosMovTipo
                     CamposPesq2 campos = new CamposPesq2(3);
                     campos.ListaCampos[0].NomeCampo = "MT.IDMOVTIPO";
                     campos.ListaCampos[0].NomeParametro = "idmovtipo";
-                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.NUMERO_INTEIRO;
-                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idMovTipo;
 
                     campos.ListaCampos[1].NomeCampo = "MT.DESCRICAO";
                     campos.ListaCampos[1].NomeParametro = "descricao";
-                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.TEXTO;
-                    // Description uses a similarity match while id and status use equality.
-                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.PARECIDO;
+                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.stringCampo;
+                    // Description uses a contains match while id and status use equality.
+                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.contem;
                     campos.ListaCampos[1].ValorPesquisa = descricao;
 
                     campos.ListaCampos[2].NomeCampo = "MT.SITUACAO";
                     campos.ListaCampos[2].NomeParametro = "situacao";
-                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.NUMERO_INTEIRO;
-                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = situacao;
 
                     // Results are ordered by description, which fixes the order of the drop-down

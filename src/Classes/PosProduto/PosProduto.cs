@@ -22,26 +22,26 @@ namespace RedeVendaPos.Classes.PosProduto
 
                     _campos.ListaCampos[0].NomeCampo = "P.IDPRODUTO";
                     _campos.ListaCampos[0].NomeParametro = "idproduto";
-                    _campos.ListaCampos[0].TipoCampo = DomTipoCampo.CAMPO_NUMERICO;
-                    _campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.IGUAL;
+                    _campos.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
+                    _campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
                     _campos.ListaCampos[0].ValorPesquisa = idProduto;
 
                     _campos.ListaCampos[1].NomeCampo = "P.DESCRICAO";
                     _campos.ListaCampos[1].NomeParametro = "descricao";
-                    _campos.ListaCampos[1].TipoCampo = DomTipoCampo.CAMPO_STRING;
-                    _campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.CONTENHA;
+                    _campos.ListaCampos[1].TipoCampo = DomTipoCampo.stringCampo;
+                    _campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.contem;
                     _campos.ListaCampos[1].ValorPesquisa = descricao;
 
                     _campos.ListaCampos[2].NomeCampo = "P.IDINTEGRACAO";
                     _campos.ListaCampos[2].NomeParametro = "idintegracao";
-                    _campos.ListaCampos[2].TipoCampo = DomTipoCampo.CAMPO_STRING;
-                    _campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.IGUAL;
+                    _campos.ListaCampos[2].TipoCampo = DomTipoCampo.stringCampo;
+                    _campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     _campos.ListaCampos[2].ValorPesquisa = idIntegracao;
 
                     _campos.ListaCampos[3].NomeCampo = "P.SITUACAO";
                     _campos.ListaCampos[3].NomeParametro = "situacao";
-                    _campos.ListaCampos[3].TipoCampo = DomTipoCampo.CAMPO_NUMERICO;
-                    _campos.ListaCampos[3].TipoPesquisa = DomTipoPesq.IGUAL;
+                    _campos.ListaCampos[3].TipoCampo = DomTipoCampo.decimalCampo;
+                    _campos.ListaCampos[3].TipoPesquisa = DomTipoPesq.igualA;
                     _campos.ListaCampos[3].ValorPesquisa = situacao;
 
                     // Results are ordered by description, so the drop-down built from them lists
@@ -103,7 +103,7 @@ namespace RedeVendaPos.Classes.PosProduto
                         // or rolled back on any failure.
                         dbTransaction = cn.BeginTransaction();
 
-                        Utilitarios.Gravar(null, dr, AcoesPagina.Deletar, cn, dbTransaction);
+                        Utilitarios.Gravar(null, dr, AcoesPagina.Excluir, cn, dbTransaction);
 
                         dbTransaction.Commit();
                     }

@@ -30,28 +30,28 @@ namespace RedeVendaPos.Classes.PosRegiao
 
                     campos.ListaCampos[0].NomeCampo = "R.IDREGIAO";
                     campos.ListaCampos[0].NomeParametro = "idregiao";
-                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.INTEIRO;
-                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idRegiao;
 
                     campos.ListaCampos[1].NomeCampo = "R.NOME";
                     campos.ListaCampos[1].NomeParametro = "nome";
-                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.STRING;
+                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.stringCampo;
                     // Name uses a contains match, while the other three filters need an exact
                     // match.
-                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.CONTEM;
+                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.contem;
                     campos.ListaCampos[1].ValorPesquisa = nome;
 
                     campos.ListaCampos[2].NomeCampo = "R.IDMUNICIPIO";
                     campos.ListaCampos[2].NomeParametro = "idMunicipio";
-                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.INTEIRO;
-                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = idMunicipio;
 
                     campos.ListaCampos[3].NomeCampo = "R.SITUACAO";
                     campos.ListaCampos[3].NomeParametro = "situacao";
-                    campos.ListaCampos[3].TipoCampo = DomTipoCampo.INTEIRO;
-                    campos.ListaCampos[3].TipoPesquisa = DomTipoPesq.IGUAL;
+                    campos.ListaCampos[3].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[3].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[3].ValorPesquisa = situacao;
 
                     // The inner join drops any region whose IDMUNICIPIO has no matching MUNICIPIO
@@ -120,7 +120,7 @@ namespace RedeVendaPos.Classes.PosRegiao
                         // delete.
                         tr = cn.BeginTransaction();
                         // There is no page here, so the delete works only from the given row.
-                        Utilitarios.Gravar(null, dr, AcoesPagina.EXCLUIR, cn, tr);
+                        Utilitarios.Gravar(null, dr, AcoesPagina.Excluir, cn, tr);
                         tr.Commit();
                     }
                     catch (Exception ex)

@@ -28,22 +28,22 @@ namespace RedeVendaPos.Classes.PosTransportador
                     CamposPesq2 campos = new CamposPesq2(3);
                     campos.ListaCampos[0].NomeCampo = "DP.IDTRANSPORTADOR";
                     campos.ListaCampos[0].NomeParametro = "idtransportador";
-                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.Int;
-                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.Igual;
+                    campos.ListaCampos[0].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idTransportador;
 
                     campos.ListaCampos[1].NomeCampo = "DP.NOME";
                     campos.ListaCampos[1].NomeParametro = "nome";
-                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.String;
+                    campos.ListaCampos[1].TipoCampo = DomTipoCampo.stringCampo;
                     // Name uses a Like match while code and status match exactly and are typed as
                     // Int.
-                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.Like;
+                    campos.ListaCampos[1].TipoPesquisa = DomTipoPesq.contem;
                     campos.ListaCampos[1].ValorPesquisa = nome;
 
                     campos.ListaCampos[2].NomeCampo = "DP.SITUACAO";
                     campos.ListaCampos[2].NomeParametro = "situacao";
-                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.Int;
-                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.Igual;
+                    campos.ListaCampos[2].TipoCampo = DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = situacao;
 
 

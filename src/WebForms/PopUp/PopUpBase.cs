@@ -63,7 +63,7 @@ namespace RedeVendaPos.WebForms.PopUp
                 {
                     PreencherListas();
 
-                    if (Utilitarios.GetAcao() == AcoesPagina.Alteracao)
+                    if (Utilitarios.GetAcao() == AcoesPagina.Alterar)
                     {
                         DataRow row = LinhaAlterada();
                         if (row == null)
@@ -96,7 +96,7 @@ namespace RedeVendaPos.WebForms.PopUp
                 if (tabela == null)
                     tabela = NovaTabela();
 
-                DataRow row = Utilitarios.GetAcao() == AcoesPagina.Alteracao ? LinhaAlterada() : NovaLinha();
+                DataRow row = Utilitarios.GetAcao() == AcoesPagina.Alterar ? LinhaAlterada() : NovaLinha();
                 if (row == null)
                 {
                     Utilitarios.Alerta(this, msgNaoEncontrado);

@@ -59,7 +59,7 @@ namespace RedeVendaPos.WebForms.PopUp
 
             // A lista de municípios é a da UF do endereço alterado, antes de posicionar os controles
             DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow row = null;
-            if (Utilitarios.GetAcao() == AcoesPagina.Alteracao)
+            if (Utilitarios.GetAcao() == AcoesPagina.Alterar)
                 row = (DsPESSOAENDERECO.PESSOAENDERECO_CONSULTARow)LinhaAlterada();
             PreencherMunicipio(row == null || row.IsUFNull() ? null : row.UF);
         }

@@ -137,7 +137,7 @@ namespace RedeVendaPos.WebForms.PosAgente
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            ((Cadastro)Master).Titulo = Utilitarios.GetAcao() == AcoesPagina.Inclusao ? "Incluir Agente" : Utilitarios.GetAcao() == AcoesPagina.Alteracao ? "Alterar Agente" : "Detalhar Agente";
+            ((Cadastro)Master).Titulo = Utilitarios.GetAcao() == AcoesPagina.Incluir ? "Incluir Agente" : Utilitarios.GetAcao() == AcoesPagina.Alterar ? "Alterar Agente" : "Detalhar Agente";
             // Ids and Session tables are loaded only on the first request. Postbacks keep the
             // in-memory edits and only rebind the grids.
             if (!IsPostBack)
@@ -167,15 +167,15 @@ namespace RedeVendaPos.WebForms.PosAgente
                 AtualizaEnderecoEletronico();
                 AtualizaTelefone();
 
-                if (Utilitarios.GetAcao() == AcoesPagina.Alteracao)
+                if (Utilitarios.GetAcao() == AcoesPagina.Alterar)
                 {
                     PreparaAlteracao();
                 }
-                else if (Utilitarios.GetAcao() == AcoesPagina.Detalhar)
+                else if (Utilitarios.GetAcao() == AcoesPagina.Visualizar)
                 {
                     PreparaVisualizacao();
                 }
-                else if (Utilitarios.GetAcao() == AcoesPagina.Inclusao)
+                else if (Utilitarios.GetAcao() == AcoesPagina.Incluir)
                 {
                     PreparaInclusao();
                 }
@@ -621,7 +621,7 @@ namespace RedeVendaPos.WebForms.PosAgente
         {
             try
             {
-                bool podeEditar = Utilitarios.GetAcao() != AcoesPagina.Detalhar;
+                bool podeEditar = Utilitarios.GetAcao() != AcoesPagina.Visualizar;
 
                 if (tipo == 1)
                 {
@@ -795,7 +795,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
                             POSAGENTE posAgenteClass = new POSAGENTE();
 
-                            if (Utilitarios.GetAcao() == AcoesPagina.Inclusao)
+                            if (Utilitarios.GetAcao() == AcoesPagina.Incluir)
                             {
                                 // IncluirPosAgente returns "idAgente;idPessoa". The agent type and
                                 // RG issuer are converted without a null check, while the user,
@@ -837,7 +837,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
                             }
 
-                            if (Utilitarios.GetAcao() == AcoesPagina.Alteracao)
+                            if (Utilitarios.GetAcao() == AcoesPagina.Alterar)
                             {
 
                                 // Situação (rbSituacao) is sent only when editing. On insert it is
@@ -1035,7 +1035,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             else
             {
                 ((Cadastro)Master).Salvo = true;
-                Response.Redirect(Utilitarios.Redirecionar(PaginaInclusao, AcoesPagina.Inclusao, null));
+                Response.Redirect(Utilitarios.Redirecionar(PaginaInclusao, AcoesPagina.Incluir, null));
             }
         }
 
@@ -1091,23 +1091,23 @@ namespace RedeVendaPos.WebForms.PosAgente
         {
             if (activePageIndex1 == 0)
             {
-                ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloPOS.FormularioContratoPFOperadora, "Informações Gerais");
+                ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloPOS.PosAgente, "Informações Gerais");
             }
             else
             {
                 if (activePageIndex1 == 1)
                 {
-                    ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.FormularioContratoPFEndereco, "Endereços");
+                    ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.CFPessoaEndereco, "Endereços");
                 }
                 else
                 {
                     if (activePageIndex1 == 2)
                     {
-                        ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.FormularioContratoPFTelefone, "Telefones");
+                        ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.CFPessoaTelefone, "Telefones");
                     }
                     else
                     {
-                        ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.FormularioContratoPFEmail, "Emails/Home-Page");
+                        ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.CFPessoaEnderecoEletronico, "Emails/Home-Page");
                     }
                 }
             }

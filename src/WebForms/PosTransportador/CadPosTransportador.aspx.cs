@@ -194,7 +194,7 @@ namespace RedeVendaPos.WebForms.PosTransportador
                 //Salvar e Novo
                 ((Cadastro)Master).Salvo = true;
 
-                Response.Redirect(Utilitarios.Redirecionar(Page.Request.Path, AcoesPagina.Inserir, null));
+                Response.Redirect(Utilitarios.Redirecionar(Page.Request.Path, AcoesPagina.Incluir, null));
             }
         }
 

@@ -16,15 +16,13 @@ namespace Utils.Classes
         #region Domínios
 
         /// <summary>
-        /// Tipo do campo pesquisado. Os nomes que os chamadores usam para a mesma coisa têm o mesmo
-        /// valor; o valor vai ao banco sem tipo, e o servidor o converte conforme a coluna.
+        /// Tipo do campo pesquisado. O valor vai ao banco sem tipo, e o servidor o converte conforme
+        /// a coluna.
         /// </summary>
         public enum DomTipoCampo
         {
-            Numerico = 1, Numero = 1, NUMERO = 1, NUMERO_INTEIRO = 1, Int = 1, INT = 1, INTEIRO = 1,
-            InteiroPositivo = 1, CAMPO_NUMERICO = 1, decimalCampo = 1,
-            AlfaNumerico = 2, String = 2, STRING = 2, Texto = 2, TEXTO = 2, VARCHAR = 2, TypeString = 2,
-            CAMPO_STRING = 2, stringCampo = 2
+            decimalCampo = 1,
+            stringCampo = 2
         }
 
         /// <summary>
@@ -32,9 +30,8 @@ namespace Utils.Classes
         /// </summary>
         public enum DomTipoPesq
         {
-            Igual = 1, IGUAL = 1, igualA = 1, Exata = 1, Exato = 1,
-            Like = 2, contem = 2, CONTEM = 2, CONTENHA = 2, Contendo = 2, PARECIDO = 2, Parcial = 2,
-            Qualquer = 2, QUALQUER_PARTE = 2, LIKE_ANTES_DEPOIS = 2
+            igualA = 1,
+            contem = 2
         }
 
         public class CampoPesquisa
@@ -85,7 +82,7 @@ namespace Utils.Classes
                         continue;
 
                     string parametro = "@p" + i;
-                    if (campo.TipoPesquisa == DomTipoPesq.Like)
+                    if (campo.TipoPesquisa == DomTipoPesq.contem)
                     {
                         sql.Append(" AND UPPER(").Append(campo.NomeCampo).Append(") LIKE UPPER(").Append(parametro).Append(")");
                         cmd.Parameters.Add(new NpgsqlParameter(parametro, NpgsqlDbType.Unknown) { Value = "%" + campo.ValorPesquisa + "%" });

@@ -1,6 +1,6 @@
 // Stand-in (substituto) for the maker's Configuracoes library, namespace
-// Configuracoes.Classes.Dominio: the person domains the callers use. The callers give the legal person
-// two names; equal names share a value. NATUREZA 1 = natural person (PF), 2 = legal person (PJ).
+// Configuracoes.Classes.Dominio: the person domains the callers use. NATUREZA 1 = natural person
+// (PF), 2 = legal person (PJ).
 namespace Configuracoes.Classes.Dominio
 {
     /// <summary>
@@ -9,8 +9,7 @@ namespace Configuracoes.Classes.Dominio
     public enum DomNaturezaPessoa
     {
         Fisica = 1,
-        Juridica = 2,
-        JuridicaAgente = 2
+        Juridica = 2
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 // Stand-in (substituto) for the maker's ControleAcesso library, namespace
 // ControleAcesso.Classes.DominioCA: the functionality codes (per module) that the audit history is
-// filtered by. The callers give some functionalities two names; equal names share a value.
+// filtered by.
 namespace ControleAcesso.Classes.DominioCA
 {
     /// <summary>
@@ -9,8 +9,7 @@ namespace ControleAcesso.Classes.DominioCA
     public enum DomFuncionalidadeModuloPOS
     {
         Transportador = 8,
-        PosAgente = 10,
-        FormularioContratoPFOperadora = 10
+        PosAgente = 10
     }
 
     /// <summary>
@@ -19,10 +18,7 @@ namespace ControleAcesso.Classes.DominioCA
     public enum DomFuncionalidadeModuloCF
     {
         CFPessoaEndereco = 2,
-        FormularioContratoPFEndereco = 2,
         CFPessoaTelefone = 3,
-        FormularioContratoPFTelefone = 3,
-        CFPessoaEnderecoEletronico = 4,
-        FormularioContratoPFEmail = 4
+        CFPessoaEnderecoEletronico = 4
     }
 }

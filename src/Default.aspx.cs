@@ -102,8 +102,7 @@ namespace RedeVendaPos
                     SessionsRep.GetSession(Page, Sessoes.IdEmpresa_Logado).ToString(), null));
             }
 
-            DataTable dt = new DataTable();
-            dt = (DsMENU.CarregaMenuDataTable)SessionsRep.GetSession(Page, Sessoes.Menu);
+            DataTable dt = (DsMENU.CarregaMenuDataTable)SessionsRep.GetSession(Page, Sessoes.Menu);
 
 
             btnModuloControleAcesso.Enabled = dt.Select("SIGLAMODULO = 'CA'").Length > 0;
@@ -243,7 +242,7 @@ namespace RedeVendaPos
             }
             catch (Exception ex)
             {
-                Utilitarios.Alerta(btnMensagem, Utilitarios.MensagemErro(ex)); ;
+                Utilitarios.Alerta(btnMensagem, Utilitarios.MensagemErro(ex));
             }
         }
 

@@ -223,7 +223,7 @@ namespace RedeVendaPos.Classes.PosAgente
 
                     //idAgenteTipo
                     myCampoPesq.ListaCampos[2].NomeCampo = "AG.IDAGENTETIPO";
-                    myCampoPesq.ListaCampos[2].NomeParametro = "idLocalTipo";
+                    myCampoPesq.ListaCampos[2].NomeParametro = "idAgenteTipo";
                     myCampoPesq.ListaCampos[2].TipoCampo = DomTipoCampo.decimalCampo;
                     myCampoPesq.ListaCampos[2].TipoPesquisa = DomTipoPesq.igualA;
                     myCampoPesq.ListaCampos[2].ValorPesquisa = idAgenteTipo;
@@ -494,11 +494,10 @@ namespace RedeVendaPos.Classes.PosAgente
         {
             try
             {
-                POSAGENTEDataTable myTable = new POSAGENTEDataTable();
                 // The lookup filters on idAgente alone, with every other filter null and the
                 // default order. It runs on its own connection, outside the transaction opened
                 // below.
-                myTable = this.GetPosAgente(idAgente.ToString(), null, null, null, null, null, null, null, null, null, null, null);
+                POSAGENTEDataTable myTable = this.GetPosAgente(idAgente.ToString(), null, null, null, null, null, null, null, null, null, null, null);
 
                 // The delete uses the "ConnectionStringOracleProvider" connection string, while
                 // the searches use "ConnectionString". The two entries must point to the same data
@@ -512,16 +511,16 @@ namespace RedeVendaPos.Classes.PosAgente
                         cnx.Open();
                         tran = cnx.BeginTransaction();
 
-                        // This is the audit action code passed to SetarParametrosAuditoriaOracle
-                        // for this delete.
-                        int nIdAcao = 10;
+                        // This is the audit functionality code passed to
+                        // SetarParametrosAuditoriaOracle for this delete.
+                        int idFuncionalidade = (int)ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloPOS.PosAgente;
 
                         AUDITORIA myAuditoria = new AUDITORIA();
                         // Audit parameters are set on the same connection and transaction as the
                         // delete, so they are committed or rolled back together with it. They are
-                        // set before Gravar runs. The action code comes from nIdAcao above, and
+                        // set before Gravar runs. The code comes from idFuncionalidade above, and
                         // "s" is passed exactly as written.
-                        myAuditoria.SetarParametrosAuditoriaOracle(idEmpresaLogada, idUsuarioLogado, SiglaModulo, UserHostName, Url, "s", cnx, nIdAcao, tran);
+                        myAuditoria.SetarParametrosAuditoriaOracle(idEmpresaLogada, idUsuarioLogado, SiglaModulo, UserHostName, Url, "s", cnx, idFuncionalidade, tran);
 
                         // Only the first row returned by the lookup is handed to Gravar for
                         // deletion. If no agent has this id, myTable[0] throws inside the
@@ -588,11 +587,10 @@ namespace RedeVendaPos.Classes.PosAgente
         {
             try
             {
-                POSAGENTEDataTable myTable = new POSAGENTEDataTable();
                 // The current row is read with GetPosAgente and then edited in place, so any
                 // column not reassigned below keeps its stored value. If the agent does not exist,
                 // myTable[0] throws and the error is rethrown by the catch below.
-                myTable = this.GetPosAgente(idAgente.ToString(), null, null, null, null, null, null, null, null, null, null, null);
+                POSAGENTEDataTable myTable = this.GetPosAgente(idAgente.ToString(), null, null, null, null, null, null, null, null, null, null, null);
 
                 myTable[0].IDAGENTETIPO = idAgenteTipo;
                 myTable[0].OBSERVACAO = observacao;

@@ -117,11 +117,11 @@ namespace RedeVendaPos.Classes.PosAgenteTipo
                     try
                     {
                         cn.Open();
-                        int cod = 3;
+                        int idFuncionalidade = 3;
                         AUDITORIA aud = new AUDITORIA();
                         // Audit parameters are set on the open connection before the transaction
                         // begins, so they apply to the delete that follows.
-                        aud.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, cod);
+                        aud.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, idFuncionalidade);
 
                         trans = cn.BeginTransaction();
 
@@ -168,11 +168,11 @@ namespace RedeVendaPos.Classes.PosAgenteTipo
                     try
                     {
                         cn.Open();
-                        int cod = 3;
+                        int idFuncionalidade = 3;
                         AUDITORIA aud = new AUDITORIA();
                         // Host and URL come from the current request rather than from parameters,
                         // unlike in Excluir.
-                        aud.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cn, cod);
+                        aud.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cn, idFuncionalidade);
 
 
                         trans = cn.BeginTransaction();

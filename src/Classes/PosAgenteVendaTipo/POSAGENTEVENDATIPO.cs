@@ -98,12 +98,12 @@ namespace RedeVendaPos.Classes.PosAgenteVendaTipo
                     try
                     {
                         cn.Open();
-                        int qtdParametros = 6;
+                        int idFuncionalidade = 6;
 
                         // Audit parameters are set on the connection before the transaction
                         // begins, so the delete that follows runs on a session that already
                         // carries the user, company, module, host and page.
-                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, qtdParametros);
+                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, idFuncionalidade);
 
                         tr = cn.BeginTransaction();
 
@@ -149,12 +149,12 @@ namespace RedeVendaPos.Classes.PosAgenteVendaTipo
                     try
                     {
                         cn.Open();
-                        int qtdParametros = 6;
+                        int idFuncionalidade = 6;
 
                         // Host and URL come from the current request rather than from arguments,
                         // so this method needs a live Page; a null pagina fails here after
                         // validation has passed.
-                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cn, qtdParametros);
+                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cn, idFuncionalidade);
                         tr = cn.BeginTransaction();
 
                         Utilitarios.Gravar(pagina, dr, acao, cn, tr);

@@ -21,32 +21,32 @@ namespace RedeVendaPos.Classes.PosDepTipo
                 {
                     // Three filter slots, one per argument. Slots 0 to 2 must line up with the
                     // fields set below.
-                    READ.CamposPesq2 p = new READ.CamposPesq2(3);
+                    READ.CamposPesq2 campos = new READ.CamposPesq2(3);
 
                     //ID
-                    p.ListaCampos[0].NomeCampo = "DP.IDDEPTIPO";
-                    p.ListaCampos[0].NomeParametro = "iddeptipo";
-                    p.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
-                    p.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
-                    p.ListaCampos[0].ValorPesquisa = idDepTipo;
+                    campos.ListaCampos[0].NomeCampo = "DP.IDDEPTIPO";
+                    campos.ListaCampos[0].NomeParametro = "iddeptipo";
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
+                    campos.ListaCampos[0].ValorPesquisa = idDepTipo;
                     //STRING
-                    p.ListaCampos[1].NomeCampo = "DP.NOME";
-                    p.ListaCampos[1].NomeParametro = "nome";
-                    p.ListaCampos[1].TipoCampo = READ.DomTipoCampo.stringCampo;
+                    campos.ListaCampos[1].NomeCampo = "DP.NOME";
+                    campos.ListaCampos[1].NomeParametro = "nome";
+                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.stringCampo;
                     // The name matches by containment, while id and status must match exactly.
-                    p.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.contem;
-                    p.ListaCampos[1].ValorPesquisa = nome;
+                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.contem;
+                    campos.ListaCampos[1].ValorPesquisa = nome;
                     //NUMERO
-                    p.ListaCampos[2].NomeCampo = "DP.SITUACAO";
-                    p.ListaCampos[2].NomeParametro = "situacao";
-                    p.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
-                    p.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
-                    p.ListaCampos[2].ValorPesquisa = situacao;
+                    campos.ListaCampos[2].NomeCampo = "DP.SITUACAO";
+                    campos.ListaCampos[2].NomeParametro = "situacao";
+                    campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
+                    campos.ListaCampos[2].ValorPesquisa = situacao;
 
                     // Fills dt from POSDEPTIPO, aliased DP, with id, name and status, ordered by
-                    // name. The filters in p are applied.
+                    // name. The filters in campos are applied.
                     READ.Pesquisar(dt, "POSDEPTIPO DP"
-                        , p, "DP.IDDEPTIPO, DP.NOME, DP.SITUACAO", "DP.NOME"
+                        , campos, "DP.IDDEPTIPO, DP.NOME, DP.SITUACAO", "DP.NOME"
                         , null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
 
                     return dt;

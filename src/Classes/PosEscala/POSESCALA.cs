@@ -23,7 +23,7 @@ namespace RedeVendaPos.Classes.PosEscala
         {
             try
             {
-                using (RedeVendaPos.DsPOSESCALA.POSESCALADataTable pOSEscalaDataTable = new DsPOSESCALA.POSESCALADataTable())
+                using (RedeVendaPos.DsPOSESCALA.POSESCALADataTable dt = new DsPOSESCALA.POSESCALADataTable())
                 {
                     // There are five filter slots, one per parameter. Description uses partial
                     // matching. The rest use exact integer matching.
@@ -75,14 +75,14 @@ namespace RedeVendaPos.Classes.PosEscala
                     NomeTabela.AppendLine("POSESCALA E ");
                     NomeTabela.AppendLine("INNER JOIN POSAGENTETIPO AT ON E.IDAGENTETIPO = AT.IDAGENTETIPO ");
                     string strConexao = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString;
-                    READ.Pesquisar(pOSEscalaDataTable,
+                    READ.Pesquisar(dt,
                                 NomeTabela.ToString(),
                                 camposPesq2,
                                 CampoPesquisa.ToString(),
                                 "E.DIASEM, E.HORAINI",
                                 null,
                                 strConexao);
-                    return pOSEscalaDataTable;
+                    return dt;
                 }
             }
             catch (Exception er)
@@ -116,7 +116,7 @@ namespace RedeVendaPos.Classes.PosEscala
             try
             {
                 using (RedeVendaPos.DsPOSESCALA.POSESCALARELDataTable
-                    pOSEscalaRelDataTable = new RedeVendaPos.DsPOSESCALA.POSESCALARELDataTable())
+                    dt = new RedeVendaPos.DsPOSESCALA.POSESCALARELDataTable())
                 {
                     READ.CamposPesq2 camposPesq2 = new READ.CamposPesq2(1);
                     camposPesq2.ListaCampos[0].NomeCampo = "PE.IDESCALA";
@@ -176,7 +176,7 @@ namespace RedeVendaPos.Classes.PosEscala
                     //CARREGA STRING DE CONEXÃO COM O BANCO
                     string strConexao = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString;
 
-                    READ.Pesquisar(pOSEscalaRelDataTable,
+                    READ.Pesquisar(dt,
                                 NomeTabela.ToString(),
                                 camposPesq2,
                                 CampoPesquisa.ToString(),
@@ -184,7 +184,7 @@ namespace RedeVendaPos.Classes.PosEscala
                                 null,
                                 strConexao);
 
-                    return pOSEscalaRelDataTable;
+                    return dt;
                 }
             }
             catch (Exception er)
@@ -207,14 +207,14 @@ namespace RedeVendaPos.Classes.PosEscala
                         cnx.Open();
 
                         //SETAR PARAMETROS DA AUDITORIA ANTES DA TRANSAÇÃO ... ISNERTS/UPDATES/DELETES
-                        int IdOperacao = 11;
-                        AUDITORIA clsAudoitoria = new AUDITORIA();
+                        int idFuncionalidade = 11;
+                        AUDITORIA auditoria = new AUDITORIA();
                         // This call receives the connection but not the transaction, so it has to
                         // run before BeginTransaction. With OleDb, once a local transaction is
                         // pending, any command on that connection that doesn't carry the
                         // transaction is rejected.
-                        clsAudoitoria.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo,
-                                hostname, urlPagina, "s", cnx, IdOperacao);
+                        auditoria.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo,
+                                hostname, urlPagina, "s", cnx, idFuncionalidade);
 
                         tran = cnx.BeginTransaction();
 
@@ -265,12 +265,12 @@ namespace RedeVendaPos.Classes.PosEscala
                     {
                         cnx.Open();
                         //SETAR PARAMETROS DA AUDITORIA ANTES DA TRANSAÇÃO ... ISNERTS/UPDATES/DELETES
-                        int IdOperacao = 11;
-                        AUDITORIA clsAudoitoria = new AUDITORIA();
+                        int idFuncionalidade = 11;
+                        AUDITORIA auditoria = new AUDITORIA();
                         // Host name and URL for the audit come from the current request here.
                         // Excluir takes them as parameters instead, because it has no Page.
-                        clsAudoitoria.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo,
-                                pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cnx, IdOperacao);
+                        auditoria.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo,
+                                pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cnx, idFuncionalidade);
 
                         tran = cnx.BeginTransaction();
 
@@ -300,7 +300,7 @@ namespace RedeVendaPos.Classes.PosEscala
         {
             try
             {
-                using (RedeVendaPos.DsPOSESCALA.POSESCALAAGENTEDataTable pOSEscalaAgenteDataTable = new DsPOSESCALA.POSESCALAAGENTEDataTable())
+                using (RedeVendaPos.DsPOSESCALA.POSESCALAAGENTEDataTable dt = new DsPOSESCALA.POSESCALAAGENTEDataTable())
                 {
                     READ.CamposPesq2 camposPesq2 = new READ.CamposPesq2(3);
                     camposPesq2.ListaCampos[0].NomeCampo = "EA.IDESCALA";
@@ -343,7 +343,7 @@ namespace RedeVendaPos.Classes.PosEscala
                     //CARREGA STRING DE CONEXÃO COM O BANCO
                     string strConexao = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString;
 
-                    READ.Pesquisar(pOSEscalaAgenteDataTable,
+                    READ.Pesquisar(dt,
                                 NomeTabela.ToString(),
                                 camposPesq2,
                                 CampoPesquisa.ToString(),
@@ -351,7 +351,7 @@ namespace RedeVendaPos.Classes.PosEscala
                                 null,
                                 strConexao);
 
-                    return pOSEscalaAgenteDataTable;
+                    return dt;
                 }
             }
             catch (Exception er)

@@ -48,19 +48,19 @@ namespace RedeVendaPos.Classes.PosLocal
                     campos.ListaCampos[4].TipoCampo = READ.DomTipoCampo.decimalCampo;
                     campos.ListaCampos[4].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[4].ValorPesquisa = idRegiao;
-                    StringBuilder primaryKeyFields = new StringBuilder();
+                    StringBuilder colunas = new StringBuilder();
                     StringBuilder from = new StringBuilder();
                     
                     // Site type and region names are exposed as NMLOCALTIPO and NMREGIAO; the
                     // inner joins drop any site whose type or region row is missing.
-                    primaryKeyFields.Append("L.IDLOCAL, L.NOME, L.IDLOCALTIPO, LT.NOME AS NMLOCALTIPO, L.IDREGIAO, R.NOME AS NMREGIAO, L.LAT, L.LNG, L.SITUACAO ");
+                    colunas.Append("L.IDLOCAL, L.NOME, L.IDLOCALTIPO, LT.NOME AS NMLOCALTIPO, L.IDREGIAO, R.NOME AS NMREGIAO, L.LAT, L.LNG, L.SITUACAO ");
                     from.Append("POSLOCAL L ");
                     from.Append("INNER JOIN POSLOCALTIPO LT ON L.IDLOCALTIPO = LT.IDLOCALTIPO ");
                     from.Append("INNER JOIN POSREGIAO R ON L.IDREGIAO = R.IDREGIAO ");
 
                     // Results are ordered by L.NOME, which also sets the order of the dropdown
                     // items built from them.
-                    READ.Pesquisar(dt, from.ToString(), campos, primaryKeyFields.ToString(), "L.NOME", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
+                    READ.Pesquisar(dt, from.ToString(), campos, colunas.ToString(), "L.NOME", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
                     return dt;
                 }
             }
@@ -110,12 +110,12 @@ namespace RedeVendaPos.Classes.PosLocal
                     campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo;
                     campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[2].ValorPesquisa = idLocalTipo;
-                    StringBuilder primaryKeyFields = new StringBuilder();
+                    StringBuilder colunas = new StringBuilder();
                     StringBuilder from = new StringBuilder();
 
                     // DISTINCT is needed because the join to POSMOV yields one row per movement,
                     // so a site with three matching movements would otherwise appear three times.
-                    primaryKeyFields.Append("DISTINCT L.IDLOCAL, L.NOME, L.IDLOCALTIPO, LT.NOME AS NMLOCALTIPO, L.IDREGIAO, R.NOME AS NMREGIAO, L.LAT, L.LNG, L.SITUACAO ");
+                    colunas.Append("DISTINCT L.IDLOCAL, L.NOME, L.IDLOCALTIPO, LT.NOME AS NMLOCALTIPO, L.IDREGIAO, R.NOME AS NMREGIAO, L.LAT, L.LNG, L.SITUACAO ");
                     from.Append("POSLOCAL L ");
                     from.Append("INNER JOIN POSLOCALTIPO LT ON L.IDLOCALTIPO = LT.IDLOCALTIPO ");
                     from.Append("INNER JOIN POSREGIAO R ON L.IDREGIAO = R.IDREGIAO ");
@@ -123,7 +123,7 @@ namespace RedeVendaPos.Classes.PosLocal
                     // movements drop out even when the movement filters are empty.
                     from.Append("INNER JOIN POSMOV PM ON L.IDLOCAL = PM.IDLOCAL ");
 
-                    READ.Pesquisar(dt, from.ToString(), campos, primaryKeyFields.ToString(), "L.NOME", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
+                    READ.Pesquisar(dt, from.ToString(), campos, colunas.ToString(), "L.NOME", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
                     return dt;
                 }
             }
@@ -150,11 +150,11 @@ namespace RedeVendaPos.Classes.PosLocal
                         // The audit session is set on the open connection before BeginTransaction,
                         // so the audit parameters are in place for the delete that runs inside the
                         // transaction; moving this call after BeginTransaction changes that order.
-                        int nivelIsolamento = 5;
+                        int idFuncionalidade = 5;
                         AUDITORIA auditoria = new AUDITORIA();
-                        auditoria.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", con, nivelIsolamento);
+                        auditoria.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", con, idFuncionalidade);
                         transaction = con.BeginTransaction();
-                        Utilitarios.Gravar((Control)null, dr, AcoesPagina.Excluir, con, transaction);
+                        Utilitarios.Gravar(null, dr, AcoesPagina.Excluir, con, transaction);
                         transaction.Commit();
                     }
                     catch (Exception ex)
@@ -194,11 +194,11 @@ namespace RedeVendaPos.Classes.PosLocal
                     try
                     {
                         con.Open();
-                        // Saving passes isolation level 4 to the audit setup while deletion passes
+                        // Saving passes functionality code 4 to the audit setup while deletion passes
                         // 5; the value is handed to SetarParametrosAuditoria as given.
-                        int nivelIsolamento = 4;
+                        int idFuncionalidade = 4;
                         AUDITORIA auditoria = new AUDITORIA();
-                        auditoria.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", con, nivelIsolamento);
+                        auditoria.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", con, idFuncionalidade);
                         transaction = con.BeginTransaction();
                         Utilitarios.Gravar(pagina, dr, acao, con, transaction);
                         transaction.Commit();

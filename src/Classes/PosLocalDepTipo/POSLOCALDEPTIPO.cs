@@ -21,17 +21,17 @@ namespace RedeVendaPos.Classes.PosLocalDepTipo
                 {
                     // Room is made for five search fields, but only the first two are filled:
                     // location id and department type id, both numeric equality filters.
-                    READ.CamposPesq2 cp1 = new READ.CamposPesq2(5);
-                    cp1.ListaCampos[0].NomeCampo = "LDT.IDLOCAL";
-                    cp1.ListaCampos[0].NomeParametro = "idlocal";
-                    cp1.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
-                    cp1.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
-                    cp1.ListaCampos[0].ValorPesquisa = idLocal;
-                    cp1.ListaCampos[1].NomeCampo = "LDT.IDDEPTIPO";
-                    cp1.ListaCampos[1].NomeParametro = "iddeptipo";
-                    cp1.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo;
-                    cp1.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
-                    cp1.ListaCampos[1].ValorPesquisa = idDepTipo;
+                    READ.CamposPesq2 campos = new READ.CamposPesq2(5);
+                    campos.ListaCampos[0].NomeCampo = "LDT.IDLOCAL";
+                    campos.ListaCampos[0].NomeParametro = "idlocal";
+                    campos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
+                    campos.ListaCampos[0].ValorPesquisa = idLocal;
+                    campos.ListaCampos[1].NomeCampo = "LDT.IDDEPTIPO";
+                    campos.ListaCampos[1].NomeParametro = "iddeptipo";
+                    campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.decimalCampo;
+                    campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
+                    campos.ListaCampos[1].ValorPesquisa = idDepTipo;
 
                     StringBuilder sCampos = new StringBuilder();
                     StringBuilder sFrom = new StringBuilder();
@@ -45,7 +45,7 @@ namespace RedeVendaPos.Classes.PosLocalDepTipo
 
                     // Rows are ordered by location name, then department type name, using the
                     // connection string named "ConnectionString".
-                    READ.Pesquisar(dt, sFrom.ToString(), cp1, sCampos.ToString(),
+                    READ.Pesquisar(dt, sFrom.ToString(), campos, sCampos.ToString(),
                                 "L.NOME, DT.NOME", null,
                                 ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
 

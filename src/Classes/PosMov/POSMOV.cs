@@ -132,11 +132,10 @@ namespace RedeVendaPos.Classes.PosMov
         {
             try
             {
-                DsPOSMOV.POSMOVDataTable dt = new DsPOSMOV.POSMOVDataTable();
                 // The row is read back first so that every column not set below keeps its stored
                 // value when the whole row is saved; if idMov matches no movement, dt[0] throws
                 // and the exception is rethrown below.
-                dt = GetPOSMov(idMov.ToString(), null, null, null, null, null);
+                DsPOSMOV.POSMOVDataTable dt = GetPOSMov(idMov.ToString(), null, null, null, null, null);
                 dt[0].IDMOVSTATUS = idMovStatus;
                 // A null idLocal or idAgente clears the column; to leave it unchanged, the caller
                 // must pass the current value.

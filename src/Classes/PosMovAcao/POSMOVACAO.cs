@@ -28,9 +28,9 @@ namespace RedeVendaPos.Classes.PosMovAcao
                 {
                     //Campos da pesquisa em tela
                     READ.CamposPesq2 listaDeCampos = new READ.CamposPesq2(4);
-                    listaDeCampos.ListaCampos[0].NomeCampo = "MA.IDMOVACAO"; listaDeCampos.ListaCampos[0].NomeParametro = "idmovstatus"; listaDeCampos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[0].ValorPesquisa = idMovAcao;
-                    // The description uses TipoPesquisa Qualquer while the ids and situation use
-                    // Exato, so only the description gets a looser match.
+                    listaDeCampos.ListaCampos[0].NomeCampo = "MA.IDMOVACAO"; listaDeCampos.ListaCampos[0].NomeParametro = "idmovacao"; listaDeCampos.ListaCampos[0].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[0].ValorPesquisa = idMovAcao;
+                    // The description uses TipoPesquisa contem while the ids and situation use
+                    // igualA, so only the description gets a looser match.
                     listaDeCampos.ListaCampos[1].NomeCampo = "MA.DESCRICAO"; listaDeCampos.ListaCampos[1].NomeParametro = "descricao"; listaDeCampos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.stringCampo; listaDeCampos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.contem; listaDeCampos.ListaCampos[1].ValorPesquisa = descricao;
                     listaDeCampos.ListaCampos[2].NomeCampo = "MA.IDMOVTIPO"; listaDeCampos.ListaCampos[2].NomeParametro = "idmovtipo"; listaDeCampos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[2].ValorPesquisa = idMovTipo;
                     listaDeCampos.ListaCampos[3].NomeCampo = "MA.SITUACAO"; listaDeCampos.ListaCampos[3].NomeParametro = "situacao"; listaDeCampos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.decimalCampo; listaDeCampos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.igualA; listaDeCampos.ListaCampos[3].ValorPesquisa = situacao;
@@ -86,11 +86,11 @@ namespace RedeVendaPos.Classes.PosMovAcao
                         conn.Open();
 
                         //Auditoria
-                        int trilha = 14;
+                        int idFuncionalidade = 14;
                         AUDITORIA audit = new AUDITORIA();
                         // The audit parameters are set on the connection before the transaction
-                        // starts, with trail 14, the same value used by every write in this class.
-                        audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", conn, trilha);
+                        // starts, with functionality code 14, the same value used by every write here.
+                        audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", conn, idFuncionalidade);
 
                         //Inicia a transação
                         trans = conn.BeginTransaction();
@@ -138,11 +138,11 @@ namespace RedeVendaPos.Classes.PosMovAcao
                         conn.Open();
 
                         //Auditoria
-                        int trilha = 14;
+                        int idFuncionalidade = 14;
                         AUDITORIA audit = new AUDITORIA();
                         // Unlike Excluir, the host and URL for the audit come from the current
                         // request of the page.
-                        audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", conn, trilha);
+                        audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", conn, idFuncionalidade);
 
                         //Inicia a transação
                         trans = conn.BeginTransaction();
@@ -227,9 +227,9 @@ namespace RedeVendaPos.Classes.PosMovAcao
                         conn.Open();
 
                         //Auditoria
-                        int trilha = 14;
+                        int idFuncionalidade = 14;
                         AUDITORIA audit = new AUDITORIA();
-                        audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", conn, trilha);
+                        audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", conn, idFuncionalidade);
 
                         //Inicia a transação
                         trans = conn.BeginTransaction();
@@ -269,10 +269,10 @@ namespace RedeVendaPos.Classes.PosMovAcao
                         conn.Open();
 
                         //Auditoria
-                        int trilha = 14;
+                        int idFuncionalidade = 14;
                         AUDITORIA audit = new AUDITORIA();
                         // The audit host and URL are taken from the page request, as in Gravar.
-                        audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", conn, trilha);
+                        audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", conn, idFuncionalidade);
 
                         //Inicia a transação
                         trans = conn.BeginTransaction();

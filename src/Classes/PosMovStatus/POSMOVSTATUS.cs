@@ -16,7 +16,7 @@ namespace RedeVendaPos.Classes.PosMovStatus
 			string connectionString = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString;
 			try
 			{
-				using (DsPOSMOVSTATUS.POSMOVSTATUSDataTable pOSMOVSTATUSDataTable = new DsPOSMOVSTATUS.POSMOVSTATUSDataTable())
+				using (DsPOSMOVSTATUS.POSMOVSTATUSDataTable dt = new DsPOSMOVSTATUS.POSMOVSTATUSDataTable())
 				{
 					READ.CamposPesq2 camposPesq = new READ.CamposPesq2(3);
 					camposPesq.ListaCampos[0].NomeCampo = "MS.IDMOVSTATUS";
@@ -36,8 +36,8 @@ namespace RedeVendaPos.Classes.PosMovStatus
 					camposPesq.ListaCampos[2].ValorPesquisa = situacao;
 					// Results are ordered by description, so drop-down lists built from them come
 					// out alphabetical.
-					READ.Pesquisar(pOSMOVSTATUSDataTable, "POSMOVSTATUS MS", camposPesq, "MS.IDMOVSTATUS, MS.DESCRICAO, MS.SITUACAO", "MS.DESCRICAO", null, connectionString);
-					return pOSMOVSTATUSDataTable;
+					READ.Pesquisar(dt, "POSMOVSTATUS MS", camposPesq, "MS.IDMOVSTATUS, MS.DESCRICAO, MS.SITUACAO", "MS.DESCRICAO", null, connectionString);
+					return dt;
 				}
 			}
 			catch (Exception ex)
@@ -100,10 +100,10 @@ namespace RedeVendaPos.Classes.PosMovStatus
 		public void Gravar(Page pagina, string idEmpresaLogada, string idUsuarioLogado, string siglaModulo, AcoesPagina acao, ref string msg)
 		{
 			string connectionString = ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString;
-			DsPOSMOVSTATUS.POSMOVSTATUSDataTable pOSMOVSTATUSDataTable = new DsPOSMOVSTATUS.POSMOVSTATUSDataTable();
+			DsPOSMOVSTATUS.POSMOVSTATUSDataTable dt = new DsPOSMOVSTATUS.POSMOVSTATUSDataTable();
 			// The row is created from this table so it carries the POSMOVSTATUS columns that page
 			// validation and saving fill in.
-			DataRow dataRow = pOSMOVSTATUSDataTable.NewRow();
+			DataRow dataRow = dt.NewRow();
 			msg = Utilitarios.ValidaPreenchimento(pagina, dataRow);
 			// An empty message means validation passed; any other text goes back through msg and
 			// nothing is opened or written.
@@ -117,8 +117,8 @@ namespace RedeVendaPos.Classes.PosMovStatus
 					con.Open();
 					// Function code passed to the audit setup for a save, in contrast to 13 used
 					// by Excluir.
-					int func = 4;
-					new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", con, func);
+					int idFuncionalidade = 4;
+					new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", con, idFuncionalidade);
 					tr = con.BeginTransaction();
 					Utilitarios.Gravar(pagina, dataRow, acao, con, tr);
 					tr.Commit();

@@ -83,8 +83,8 @@ namespace RedeVendaPos.Classes.PosMovTipo
                     {
                         cn.Open();
 
-                        int dominio = 15;
-                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, dominio);
+                        int idFuncionalidade = 15;
+                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, idFuncionalidade);
 
                         // Audit parameters are set on the open connection before the transaction
                         // starts, so the session already carries who, where and which module when
@@ -127,8 +127,8 @@ namespace RedeVendaPos.Classes.PosMovTipo
                     {
                         cn.Open();
 
-                        int dominio = 15;
-                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cn, dominio);
+                        int idFuncionalidade = 15;
+                        new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", cn, idFuncionalidade);
 
                         // The transaction begins only after the audit setup, so a failure while
                         // setting audit parameters leaves tr null and the catch skips Rollback.

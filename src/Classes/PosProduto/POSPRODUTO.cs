@@ -88,16 +88,16 @@ namespace RedeVendaPos.Classes.PosProduto
                     {
                         cn.Open();
 
-                        // The same operation code 9 is passed to the audit setup for both delete
+                        // The same functionality code 9 is passed to the audit setup for both delete
                         // and save.
-                        int operacao = 9;
+                        int idFuncionalidade = 9;
 
-                        AUDITORIA _class = new AUDITORIA();
+                        AUDITORIA auditoria = new AUDITORIA();
 
                         // Audit parameters are set on the open connection before the transaction
                         // starts, so this call runs outside the transaction and is not undone by
                         // the rollback below.
-                        _class.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, operacao);
+                        auditoria.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", cn, idFuncionalidade);
 
                         // The delete runs inside this transaction, so either it is committed whole
                         // or rolled back on any failure.
@@ -146,19 +146,19 @@ namespace RedeVendaPos.Classes.PosProduto
                     {
                         cn.Open();
 
-                        int operacao = 9;
+                        int idFuncionalidade = 9;
 
-                        AUDITORIA _class = new AUDITORIA();
+                        AUDITORIA auditoria = new AUDITORIA();
 
                         // Host name and URL come from the current request rather than from
                         // parameters, unlike the delete path.
-                        _class.SetarParametrosAuditoria(
+                        auditoria.SetarParametrosAuditoria(
                             idEmpresaLogada.ToString(),
                             idUsuarioLogado.ToString(),
                             siglaModulo,
                             pagina.Request.UserHostName,
                             pagina.Request.Url.ToString(),
-                            "s", cn, operacao);
+                            "s", cn, idFuncionalidade);
 
                         dbTransaction = cn.BeginTransaction();
 

@@ -104,7 +104,7 @@ namespace RedeVendaPos.Classes.PosRegiao
 
                         // Passed to the audit setup as its last argument, the same in both Excluir
                         // and Gravar.
-                        const int sistemaLegado = 1;
+                        const int idFuncionalidade = 1;
 
                         new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada,
                                                                idUsuarioLogado,
@@ -113,7 +113,7 @@ namespace RedeVendaPos.Classes.PosRegiao
                                                                urlPagina,
                                                                "s",
                                                                cn,
-                                                               sistemaLegado);
+                                                               idFuncionalidade);
 
                         // The audit details are set on this connection before the transaction
                         // opens, so the same connection must carry both the audit setup and the
@@ -143,11 +143,11 @@ namespace RedeVendaPos.Classes.PosRegiao
         {
             DsPOSREGIAO.POSREGIAODataTable dt = new DsPOSREGIAO.POSREGIAODataTable();
 
-            DataRow dr_ = dt.NewRow();
+            DataRow dr = dt.NewRow();
 
-            // Fills dr_ from the page's controls and returns any validation message through msg. A
+            // Fills dr from the page's controls and returns any validation message through msg. A
             // non-empty msg skips the write and goes back to the caller.
-            msg = Utilitarios.ValidaPreenchimento(pagina, dr_);
+            msg = Utilitarios.ValidaPreenchimento(pagina, dr);
 
             if (msg == string.Empty)
             {
@@ -158,7 +158,7 @@ namespace RedeVendaPos.Classes.PosRegiao
                     {
                         cn.Open();
 
-                        const int sistemaLegado = 1;
+                        const int idFuncionalidade = 1;
 
                         new AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(),
                                                                 idUsuarioLogado.ToString(),
@@ -167,7 +167,7 @@ namespace RedeVendaPos.Classes.PosRegiao
                                                                 pagina.Request.Url.ToString(),
                                                                 "s",
                                                                 cn,
-                                                                sistemaLegado);
+                                                                idFuncionalidade);
 
                         // The audit details are set on this same connection before the transaction
                         // opens, so the write that follows runs on the connection that carries
@@ -175,7 +175,7 @@ namespace RedeVendaPos.Classes.PosRegiao
                         tr = cn.BeginTransaction();
                         // The page is passed here so the row values and the action come from the
                         // form, unlike Excluir, which passes no page.
-                        Utilitarios.Gravar(pagina, dr_, acao, cn, tr);
+                        Utilitarios.Gravar(pagina, dr, acao, cn, tr);
                         tr.Commit();
                     }
                     catch (Exception ex)

@@ -21,7 +21,7 @@ namespace RedeVendaPos.Classes.PosTransportador
         {
             try
             {
-                using (DsPOSTRANSPORTADOR.POSTRANSPORTADORDataTable lista = new DsPOSTRANSPORTADOR.POSTRANSPORTADORDataTable())
+                using (DsPOSTRANSPORTADOR.POSTRANSPORTADORDataTable dt = new DsPOSTRANSPORTADOR.POSTRANSPORTADORDataTable())
                 {
                     // Three search fields are registered; a field whose value is empty is
                     // presumably ignored by READ.Pesquisar, giving an unfiltered search.
@@ -49,14 +49,14 @@ namespace RedeVendaPos.Classes.PosTransportador
 
                     // Results are ordered by DP.NOME, which also fixes the order of the dropdown
                     // items.
-                    READ.Pesquisar(lista, "POSTRANSPORTADOR DP",
+                    READ.Pesquisar(dt, "POSTRANSPORTADOR DP",
                                     campos,
                                     "DP.IDTRANSPORTADOR, DP.NOME, DP.SITUACAO",
                                     "DP.NOME", null,
                                     ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
                     // The table is returned from inside its using block, so it has already been
                     // disposed when the caller receives it.
-                    return lista;
+                    return dt;
                 }
             }
             catch (Exception ex)
@@ -90,11 +90,11 @@ namespace RedeVendaPos.Classes.PosTransportador
                     try
                     {
                         conn.Open();
-                        Int32 acao = 8;
-                        new ControleAcesso.Classes.Auditoria.AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", conn, acao);
+                        Int32 idFuncionalidade = (Int32)ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloPOS.Transportador;
+                        new ControleAcesso.Classes.Auditoria.AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, hostname, urlPagina, "s", conn, idFuncionalidade);
                         // Audit parameters are set on the open connection before the transaction
-                        // starts, so the audit context is in place when the delete runs; action
-                        // code 8 is passed for both delete and save.
+                        // starts, so the audit context is in place when the delete runs; audit
+                        // functionality code Transportador is passed for both delete and save.
                         transaction = conn.BeginTransaction();
                         Utilitarios.Gravar(null, dr, Utils.Classes.AcoesPagina.Excluir, conn, transaction);
                         transaction.Commit();
@@ -135,10 +135,10 @@ namespace RedeVendaPos.Classes.PosTransportador
                     try
                     {
                         conn.Open();
-                        Int32 acaoAud = 8;
+                        Int32 idFuncionalidade = (Int32)ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloPOS.Transportador;
                         // Host name and URL come from the current request here, while Excluir
                         // takes them as arguments, so this overload needs a live Page.
-                        new ControleAcesso.Classes.Auditoria.AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", conn, acaoAud);
+                        new ControleAcesso.Classes.Auditoria.AUDITORIA().SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), siglaModulo, pagina.Request.UserHostName, pagina.Request.Url.ToString(), "s", conn, idFuncionalidade);
                         transaction = conn.BeginTransaction();
 
                         // The same row and page are handed on with the requested action, so one

@@ -132,7 +132,7 @@ namespace RedeVendaPos.WebForms.PosAgente
         #region Eventos da Página
 
         /// <summary>
-        /// Page action (Inclusao, Alteracao or Detalhar) comes from Utilitarios.GetAcao and sets
+        /// Page action (Incluir, Alterar or Visualizar) comes from Utilitarios.GetAcao and sets
         /// both the title and which Prepara method runs.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
@@ -368,11 +368,9 @@ namespace RedeVendaPos.WebForms.PosAgente
                 PreencheUsuarioSistema(null);
 
                 //Cria instâncias
-                DsPOSAGENTE.POSAGENTEDataTable dataTable = new DsPOSAGENTE.POSAGENTEDataTable();
+                POSAGENTE posAgenteClass = new POSAGENTE();
 
-                POSAGENTE genericClass = new POSAGENTE();
-
-                dataTable = genericClass.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
+                DsPOSAGENTE.POSAGENTEDataTable dataTable = posAgenteClass.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
 
                 Utilitarios.PreparaAlteracao(Page, dataTable[0]);
             }
@@ -403,9 +401,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
                 if (idPessoa != 0)
                 {
-                    DsPESSOA.PessoaDataTable pessoaDT = new DsPESSOA.PessoaDataTable();
-
-                    pessoaDT = pessoaClass.GetPessoaGenerico(idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
+                    DsPESSOA.PessoaDataTable pessoaDT = pessoaClass.GetPessoaGenerico(idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
                     if (pessoaDT != null && pessoaDT.Rows.Count > 0)
                     {
                         txtNomeRSocial.Text = pessoaDT[0].NOMEPESSOA;
@@ -456,11 +452,9 @@ namespace RedeVendaPos.WebForms.PosAgente
                 PreencheUsuarioSistema(null);
 
                 //Cria instâncias
-                DsPOSAGENTE.POSAGENTEDataTable dataTable = new DsPOSAGENTE.POSAGENTEDataTable();
+                POSAGENTE posAgenteClass = new POSAGENTE();
 
-                POSAGENTE genericClass = new POSAGENTE();
-
-                dataTable = genericClass.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
+                DsPOSAGENTE.POSAGENTEDataTable dataTable = posAgenteClass.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
 
                 Utilitarios.PreparaVisualizacao(Page, dataTable[0]);
 
@@ -557,10 +551,10 @@ namespace RedeVendaPos.WebForms.PosAgente
         {
             try
             {
-                USUARIO posAgenteVendaTipo = new USUARIO();
+                USUARIO usuario = new USUARIO();
 
                 ddlUsuario.Items.Clear();
-                ddlUsuario.Items.AddRange(posAgenteVendaTipo.GetListaUsuarioColaboradorByIdEmpresa(null, situacao));
+                ddlUsuario.Items.AddRange(usuario.GetListaUsuarioColaboradorByIdEmpresa(null, situacao));
                 ddlUsuario.Items.Add("");
             }
             catch (Exception ex)
@@ -615,7 +609,7 @@ namespace RedeVendaPos.WebForms.PosAgente
 
         /// <summary>
         /// tipo 1 = addresses, 2 = electronic addresses, 3 = phones. Edit and delete are enabled
-        /// only when the table has rows and the page is not in Detalhar mode.
+        /// only when the table has rows and the page is not in Visualizar mode.
         /// </summary>
         private void BindItens(short tipo)
         {
@@ -789,9 +783,9 @@ namespace RedeVendaPos.WebForms.PosAgente
                             trans = conn.BeginTransaction();
 
                             // Seta parâemtros para auditoria
-                            AUDITORIA tmpAudit = new AUDITORIA();
-                            int idFuncionalidade = 10;
-                            tmpAudit.SetarParametrosAuditoriaOracle(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), "s", conn, idFuncionalidade, trans);
+                            AUDITORIA auditoria = new AUDITORIA();
+                            int idFuncionalidade = (int)ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloPOS.PosAgente;
+                            auditoria.SetarParametrosAuditoriaOracle(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), "s", conn, idFuncionalidade, trans);
 
                             POSAGENTE posAgenteClass = new POSAGENTE();
 
@@ -920,13 +914,10 @@ namespace RedeVendaPos.WebForms.PosAgente
                                         tableAdded = new DsPESSOAENDERECO.PESSOAENDERECODataTable();
                                     tableAdded.Merge(pessoaEndereco.GetChanges(DataRowState.Added), true, MissingSchemaAction.Ignore);
 
-                                    Configuracoes.Classes.PessoaEndereco.DsPESSOAENDERECO.CorrelacaoDataTable
-                                        tableCorrelacao = new Configuracoes.Classes.PessoaEndereco.DsPESSOAENDERECO.CorrelacaoDataTable();
-
                                     // A new correlation table replaces the Session one for each
                                     // save that has added addresses. Each row pairs the in-memory
                                     // key with the key returned by IncluirPessoaEndereco.
-                                    correlacao = tableCorrelacao;
+                                    correlacao = new Configuracoes.Classes.PessoaEndereco.DsPESSOAENDERECO.CorrelacaoDataTable();
 
                                     foreach (Configuracoes.Classes.PessoaEndereco.DsPESSOAENDERECO.PESSOAENDERECORow rowEndereco in tableAdded)
                                     {
@@ -1087,21 +1078,21 @@ namespace RedeVendaPos.WebForms.PosAgente
         /// Tab index mapping: 0 = general data, 1 = addresses, 2 = phones, any other index =
         /// e-mails. Only tab 0 uses the POS funcionalidade overload.
         /// </summary>
-        private void ChamaPopupHistorico(int activePageIndex1)
+        private void ChamaPopupHistorico(int activePageIndex)
         {
-            if (activePageIndex1 == 0)
+            if (activePageIndex == 0)
             {
                 ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloPOS.PosAgente, "Informações Gerais");
             }
             else
             {
-                if (activePageIndex1 == 1)
+                if (activePageIndex == 1)
                 {
                     ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.CFPessoaEndereco, "Endereços");
                 }
                 else
                 {
-                    if (activePageIndex1 == 2)
+                    if (activePageIndex == 2)
                     {
                         ChamaPopupHistorico(ControleAcesso.Classes.DominioCA.DomFuncionalidadeModuloCF.CFPessoaTelefone, "Telefones");
                     }

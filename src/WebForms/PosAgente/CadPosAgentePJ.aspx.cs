@@ -374,11 +374,9 @@ namespace RedeVendaPos.WebForms.PosAgente
                 PreencheAgenteTipo(null);
                 PreencheAgenteVendaTipo(null);
 
-                DsPOSAGENTE.POSAGENTEDataTable dt = new DsPOSAGENTE.POSAGENTEDataTable();
+                POSAGENTE objAgente = new POSAGENTE();
 
-                POSAGENTE objVwCFAgente = new POSAGENTE();
-
-                dt = objVwCFAgente.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
+                DsPOSAGENTE.POSAGENTEDataTable dt = objAgente.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
 
                 Utilitarios.PreparaAlteracao(Page, dt[0]);
             }
@@ -412,9 +410,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                 }
                 else
                 {
-                    DsPESSOA.PessoaDataTable dtPessoa = new DsPESSOA.PessoaDataTable();
-
-                    dtPessoa = new PESSOA().GetPessoaJuridicaByIdPessoa(idPessoa.ToString());
+                    DsPESSOA.PessoaDataTable dtPessoa = new PESSOA().GetPessoaJuridicaByIdPessoa(idPessoa.ToString());
 
                     if (dtPessoa != null && dtPessoa.Rows.Count > 0)
                     {
@@ -458,11 +454,9 @@ namespace RedeVendaPos.WebForms.PosAgente
                 PreencheAgenteTipo(null);
                 PreencheAgenteVendaTipo(null);
 
-                DsPOSAGENTE.POSAGENTEDataTable dt = new DsPOSAGENTE.POSAGENTEDataTable();
+                POSAGENTE objAgente = new POSAGENTE();
 
-                POSAGENTE objVwCFAgente = new POSAGENTE();
-
-                dt = objVwCFAgente.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
+                DsPOSAGENTE.POSAGENTEDataTable dt = objAgente.GetPosAgente(idAgente.ToString(), idPessoa.ToString(), null, null, null, null, null, null, null, null, null, null);
 
                 Utilitarios.PreparaVisualizacao(Page, dt[0]);
 
@@ -733,27 +727,27 @@ namespace RedeVendaPos.WebForms.PosAgente
 
                 if (mensagemErro.Equals(string.Empty))
                 {
-                    using (OracleConnection Conexao = new OracleConnection(ConfigurationManager.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString))
+                    using (OracleConnection conn = new OracleConnection(ConfigurationManager.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString))
                     {
-                        OracleTransaction objTransacao = null;
+                        OracleTransaction trans = null;
                         // Chaves antes da gravação: se ela falhar, voltam, para que o usuário corrija e grave de novo.
                         decimal idAgenteAnterior = idAgente, idPessoaAnterior = idPessoa;
                         try
                         {
-                            Conexao.Open();
-                            objTransacao = Conexao.BeginTransaction();
+                            conn.Open();
+                            trans = conn.BeginTransaction();
 
-                            int Origem = 10;
+                            int idFuncionalidade = (int)DomFuncionalidadeModuloPOS.PosAgente;
 
                             //Seta informações de Auditoria
-                            new AUDITORIA().SetarParametrosAuditoriaOracle(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), "s", Conexao, Origem, objTransacao);
+                            new AUDITORIA().SetarParametrosAuditoriaOracle(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), "s", conn, idFuncionalidade, trans);
 
                             POSAGENTE objAgente = new POSAGENTE();
 
                             if (Utilitarios.GetAcao() == AcoesPagina.Incluir)
                             {
                                 string[] ids = objAgente.IncluirPosAgente(Convert.ToDecimal(ddlAgenteTipo.SelectedValue),
-                                                                          (decimal?)null,
+                                                                          null,
                                                                           (!String.IsNullOrEmpty(txtCodIntLoja.Text)) ? Convert.ToDecimal(txtCodIntLoja.Text) : (decimal?)null,
                                                                           (!String.IsNullOrEmpty(ddlAgenteVendaTipo.SelectedValue)) ? Convert.ToDecimal(ddlAgenteVendaTipo.SelectedValue) : (decimal?)null,
                                                                           idPessoa,
@@ -763,11 +757,11 @@ namespace RedeVendaPos.WebForms.PosAgente
                                                                           txtCNPJ.Text,
                                                                           (!String.IsNullOrEmpty(txtInscEstadual.Text)) ? txtInscEstadual.Text : null,
                                                                           (!String.IsNullOrEmpty(txtInscMunicipal.Text)) ? txtInscMunicipal.Text : null,
-                                                                          (DateTime?)null, null, null, null, null, null, (decimal?)null, null,
+                                                                          null, null, null, null, null, null, null, null,
                                                                           txtObservacao.Text,
                                                                           IdEmpresaLogada,
                                                                           IdUsuarioLogado,
-                                                                          SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), Conexao, objTransacao).Split(';');
+                                                                          SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), conn, trans).Split(';');
 
                                 // The insert returns "idAgente;idPessoa". Both must be read back
                                 // here, because a new company gets its person id from the database
@@ -787,7 +781,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                                 objAgente.AlterarPosAgente(idAgente,                                                                          
                                                            Convert.ToDecimal(ddlAgenteTipo.SelectedValue),
                                                            Convert.ToDecimal(rbSituacao.SelectedValue),
-                                                           (decimal?)null,
+                                                           null,
                                                            (!String.IsNullOrEmpty(txtCodIntLoja.Text)) ? Convert.ToDecimal(txtCodIntLoja.Text) : (decimal?)null,
                                                            (!String.IsNullOrEmpty(ddlAgenteVendaTipo.SelectedValue)) ? Convert.ToDecimal(ddlAgenteVendaTipo.SelectedValue) : (decimal?)null,
                                                            idPessoa,
@@ -797,11 +791,11 @@ namespace RedeVendaPos.WebForms.PosAgente
                                                            txtCNPJ.Text,
                                                            (!String.IsNullOrEmpty(txtInscEstadual.Text)) ? txtInscEstadual.Text : null,
                                                            (!String.IsNullOrEmpty(txtInscMunicipal.Text)) ? txtInscMunicipal.Text : null,
-                                                           (DateTime?)null, null, null, null, null, null, (decimal?)null, null,
+                                                           null, null, null, null, null, null, null, null,
                                                            txtObservacao.Text,
                                                            IdEmpresaLogada,
                                                            IdUsuarioLogado,
-                                                           SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), Conexao, objTransacao);
+                                                           SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(), conn, trans);
                             }
 
                             //Atualizando Dados de Endereco Eletronico
@@ -814,7 +808,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                                 dtEnderecoEletronico.Merge(pessoaEnderecoEletronico.GetChanges(), true, MissingSchemaAction.Ignore);
 
                                 PESSOAENDERECOELETRONICO objEnderecoEletronico = new PESSOAENDERECOELETRONICO();
-                                objEnderecoEletronico.AtualizarPessoaEnderecoEletronico(dtEnderecoEletronico, Conexao, objTransacao);
+                                objEnderecoEletronico.AtualizarPessoaEnderecoEletronico(dtEnderecoEletronico, conn, trans);
                             }
 
                             //Excluindo Dados de telefone
@@ -824,7 +818,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                                 dtTelefone.Merge(pessoaTelefone.GetChanges(DataRowState.Deleted), true, MissingSchemaAction.Ignore);
 
                                 PESSOATELEFONE objPessoaTelefone = new PESSOATELEFONE();
-                                objPessoaTelefone.AtualizarPessoaTelefone(dtTelefone, Conexao, objTransacao);
+                                objPessoaTelefone.AtualizarPessoaTelefone(dtTelefone, conn, trans);
                             }
 
                             //Atualizando Dados de Endereco
@@ -837,7 +831,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                                     DsPESSOAENDERECO.PESSOAENDERECODataTable dtEndereco = new DsPESSOAENDERECO.PESSOAENDERECODataTable();
                                     dtEndereco.Merge(pessoaEndereco.GetChanges(DataRowState.Deleted), true, MissingSchemaAction.Ignore);
 
-                                    objPessoaendereco.AtualizarPessoaEndereco(dtEndereco, Conexao, objTransacao);
+                                    objPessoaendereco.AtualizarPessoaEndereco(dtEndereco, conn, trans);
                                 }
 
                                 if (pessoaEndereco.GetChanges(DataRowState.Modified) != null)
@@ -845,7 +839,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                                     DsPESSOAENDERECO.PESSOAENDERECODataTable dtEndereco = new DsPESSOAENDERECO.PESSOAENDERECODataTable();
                                     dtEndereco.Merge(pessoaEndereco.GetChanges(DataRowState.Modified), true, MissingSchemaAction.Ignore);
 
-                                    objPessoaendereco.AtualizarPessoaEndereco(dtEndereco, Conexao, objTransacao);
+                                    objPessoaendereco.AtualizarPessoaEndereco(dtEndereco, conn, trans);
                                 }
 
                                 if (pessoaEndereco.GetChanges(DataRowState.Added) != null)
@@ -867,7 +861,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                                             Row.IsNUMERONull() ? null : Row.NUMERO,
                                             Row.IsBAIRRONull() ? null : Row.BAIRRO,
                                             Row.IsCOMPLEMENTONull() ? null : Row.COMPLEMENTO,
-                                            Row.IsCEPNull() ? null : Row.CEP, Row.SITUACAO, Row.PRINCIPAL, Row.TIPO, Conexao, objTransacao));
+                                            Row.IsCEPNull() ? null : Row.CEP, Row.SITUACAO, Row.PRINCIPAL, Row.TIPO, conn, trans));
                                     }
                                 }
                             }
@@ -895,7 +889,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                                                     dtTelefone[i].IDPESSOAENDERECO = decimal.Parse(row["IDRETORNOSP"].ToString());
                                             }
                                     }
-                                    objPessoaTelefone.AtualizarPessoaTelefone(dtTelefone, Conexao, objTransacao);
+                                    objPessoaTelefone.AtualizarPessoaTelefone(dtTelefone, conn, trans);
                                 }
 
                                 if (pessoaTelefone.GetChanges(DataRowState.Added) != null)
@@ -912,14 +906,14 @@ namespace RedeVendaPos.WebForms.PosAgente
                                                     dtTelefone[i].IDPESSOAENDERECO = decimal.Parse(row["IDRETORNOSP"].ToString());
                                             }
                                     }
-                                    objPessoaTelefone.AtualizarPessoaTelefone(dtTelefone, Conexao, objTransacao);
+                                    objPessoaTelefone.AtualizarPessoaTelefone(dtTelefone, conn, trans);
                                 }
                             }
 
                             // The session lists are cleared only after the commit. Clearing them
                             // earlier would lose the user's unsaved edits whenever the commit
                             // failed.
-                            objTransacao.Commit();
+                            trans.Commit();
 
                             LimpaSessoes();
 
@@ -933,7 +927,7 @@ namespace RedeVendaPos.WebForms.PosAgente
                             // rethrown below.
                             try
                             {
-                                objTransacao.Rollback();
+                                trans.Rollback();
                             }
                             catch
                             {
@@ -971,7 +965,7 @@ namespace RedeVendaPos.WebForms.PosAgente
             else
             {
                 ((Cadastro)Master).Salvo = true;
-                Response.Redirect(Utilitarios.Redirecionar(PaginaInclusao, AcoesPagina.Incluir, (Hashtable)null));
+                Response.Redirect(Utilitarios.Redirecionar(PaginaInclusao, AcoesPagina.Incluir, null));
             }
         }
 
@@ -1018,17 +1012,17 @@ namespace RedeVendaPos.WebForms.PosAgente
         /// The tab index selects the audit functionality. Index 0 is the agent record, 1 the
         /// addresses, 2 the phones, and any other index the e-mail and home-page list.
         /// </summary>
-        private void ChamaPopupHistorico(int activePageIndex1)
+        private void ChamaPopupHistorico(int activePageIndex)
         {
-            if (activePageIndex1 == 0)
+            if (activePageIndex == 0)
             {
                 ChamaPopupHistorico(DomFuncionalidadeModuloPOS.PosAgente, "Informações Gerais");
             }
-            else if (activePageIndex1 == 1)
+            else if (activePageIndex == 1)
             {
                 ChamaPopupHistorico(DomFuncionalidadeModuloCF.CFPessoaEndereco, "Endereços");
             }
-            else if (activePageIndex1 == 2)
+            else if (activePageIndex == 2)
             {
                 ChamaPopupHistorico(DomFuncionalidadeModuloCF.CFPessoaTelefone, "Telefones");
             }

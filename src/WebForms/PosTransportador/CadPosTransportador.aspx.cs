@@ -156,8 +156,8 @@ namespace RedeVendaPos.WebForms.PosTransportador
                 txtNome.Text = txtNome.Text.ToUpper();
 
                 string retorno = string.Empty;
-                POSTRANSPORTADOR _ptrans = new POSTRANSPORTADOR();
-                _ptrans.Gravar(Page, IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, Utilitarios.GetAcao(), ref retorno);
+                POSTRANSPORTADOR transportador = new POSTRANSPORTADOR();
+                transportador.Gravar(Page, IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, Utilitarios.GetAcao(), ref retorno);
 
                 //trata retorno
                 if (retorno != string.Empty)

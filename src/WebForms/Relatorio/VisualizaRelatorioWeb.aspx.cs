@@ -36,10 +36,10 @@ namespace RedeVendaPos.WebForms.Relatorio
       // A session key that exists but holds an empty string shows no report and raises no alert.
       if (Session["XTRAREPORTS_CLASSE"] != null)
       {
-        string relclasses = (string)Session["XTRAREPORTS_CLASSE"];
-        if (!String.IsNullOrEmpty(relclasses))
+        string reportName = (string)Session["XTRAREPORTS_CLASSE"];
+        if (!String.IsNullOrEmpty(reportName))
         {
-          CreateReportByName(relclasses);
+          CreateReportByName(reportName);
           return;
         }
       }

@@ -62,32 +62,32 @@ namespace RedeVendaPos.Classes.PosMov
                     campos.ListaCampos[5].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[5].ValorPesquisa = numMalote;
 
-                    StringBuilder campos1 = new StringBuilder();
+                    StringBuilder colunas = new StringBuilder();
                     StringBuilder from = new StringBuilder();
 
-                    campos1.AppendLine("M.IDMOV, ");
-                    campos1.AppendLine("M.IDMOVTIPO, ");
-                    campos1.AppendLine("MT.DESCRICAO AS NMMOVTIPO, ");
-                    campos1.AppendLine("M.IDMOVSTATUS, ");
-                    campos1.AppendLine("MS.DESCRICAO AS NMMOVSTATUS, ");
-                    campos1.AppendLine("M.IDLOCAL, ");
-                    campos1.AppendLine("L.NOME AS NMLOCAL, ");
-                    campos1.AppendLine("M.IDAGENTE, ");
-                    campos1.AppendLine("P.NOMEPESSOA AS NMAGENTE, ");
-                    campos1.AppendLine("M.NUMMALOTE,  ");
-                    campos1.AppendLine("B.IDBOLETO,  ");
-                    campos1.AppendLine("B.NOSSONUMERO,  ");
+                    colunas.AppendLine("M.IDMOV, ");
+                    colunas.AppendLine("M.IDMOVTIPO, ");
+                    colunas.AppendLine("MT.DESCRICAO AS NMMOVTIPO, ");
+                    colunas.AppendLine("M.IDMOVSTATUS, ");
+                    colunas.AppendLine("MS.DESCRICAO AS NMMOVSTATUS, ");
+                    colunas.AppendLine("M.IDLOCAL, ");
+                    colunas.AppendLine("L.NOME AS NMLOCAL, ");
+                    colunas.AppendLine("M.IDAGENTE, ");
+                    colunas.AppendLine("P.NOMEPESSOA AS NMAGENTE, ");
+                    colunas.AppendLine("M.NUMMALOTE,  ");
+                    colunas.AppendLine("B.IDBOLETO,  ");
+                    colunas.AppendLine("B.NOSSONUMERO,  ");
                     // DESCMOV prefers the pouch number; without one it falls back to the slip's
                     // nosso número with its issue date, and without a slip to the cash withdrawal
                     // date and value, e.g. "10/03/2020 14:05 - 150.00". If neither link exists the
                     // concatenation yields only the separator.
-                    campos1.AppendLine("CASE WHEN M.NUMMALOTE IS NULL THEN ");
-                    campos1.AppendLine("     CASE WHEN B.NOSSONUMERO IS NOT NULL THEN ");
-                    campos1.AppendLine("         B.NOSSONUMERO || ' - ' || TO_CHAR(B.DATAEMISSAO, 'DD/MM/YYYY HH24:MI') ");
-                    campos1.AppendLine("         ELSE ");
-                    campos1.AppendLine("         TO_CHAR(SG.DATA, 'DD/MM/YYYY HH24:MI') || ' - ' || TO_CHAR(SG.VALOR, 'FM9999999.90') ");
-                    campos1.AppendLine("     END ");
-                    campos1.AppendLine("ELSE M.NUMMALOTE END DESCMOV ");
+                    colunas.AppendLine("CASE WHEN M.NUMMALOTE IS NULL THEN ");
+                    colunas.AppendLine("     CASE WHEN B.NOSSONUMERO IS NOT NULL THEN ");
+                    colunas.AppendLine("         B.NOSSONUMERO || ' - ' || TO_CHAR(B.DATAEMISSAO, 'DD/MM/YYYY HH24:MI') ");
+                    colunas.AppendLine("         ELSE ");
+                    colunas.AppendLine("         TO_CHAR(SG.DATA, 'DD/MM/YYYY HH24:MI') || ' - ' || TO_CHAR(SG.VALOR, 'FM9999999.90') ");
+                    colunas.AppendLine("     END ");
+                    colunas.AppendLine("ELSE M.NUMMALOTE END DESCMOV ");
 
                     // Type and status are INNER JOINs, so a movement whose type or status id has
                     // no row in those tables is never returned.
@@ -106,7 +106,7 @@ namespace RedeVendaPos.Classes.PosMov
 
                     // Filters whose value is null are expected to be left out by READ.Pesquisar,
                     // so passing null for every argument lists all movements.
-                    READ.Pesquisar(dt, from.ToString(), campos, campos1.ToString(), "M.NUMMALOTE, B.NOSSONUMERO, SG.IDSANGRIA", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
+                    READ.Pesquisar(dt, from.ToString(), campos, colunas.ToString(), "M.NUMMALOTE, B.NOSSONUMERO, SG.IDSANGRIA", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
                     return dt;
                 }
             }
@@ -216,18 +216,18 @@ namespace RedeVendaPos.Classes.PosMov
                     campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[3].ValorPesquisa = nossoNumero;
 
-                    StringBuilder campos1 = new StringBuilder();
+                    StringBuilder colunas = new StringBuilder();
                     StringBuilder from = new StringBuilder();
 
-                    campos1.AppendLine("MH.IDMOVHIST, MH.IDMOV, MH.DATAHORA, MH.IDAGENTE, PU.NOMEPESSOA AS NMAGENTE, MH.IDMOVTIPO, MT.DESCRICAO AS NMMOVTIPO, ");
-                    campos1.AppendLine("MH.IDMOVACAO, MA.DESCRICAO AS NMMOVACAO, ");
-                    campos1.AppendLine("MH.IDAGENTEORG, PORG.NOMEPESSOA AS NMAGENTEORG, ");
-                    campos1.AppendLine("MH.IDAGENTEDST, PDST.NOMEPESSOA AS NMAGENTEDST, ");
-                    campos1.AppendLine("MH.IDLOCALORG, LORG.NOME AS NMLOCALORG, ");
-                    campos1.AppendLine("MH.IDLOCALDST, LDST.NOME AS NMLOCALDST, ");
-                    campos1.AppendLine("MH.IDMOVSTATUSORG, SORG.DESCRICAO AS NMMOVSTATUSORG, ");
-                    campos1.AppendLine("MH.IDMOVSTATUSDST, SDST.DESCRICAO AS NMMOVSTATUSDST, ");
-                    campos1.AppendLine("MH.NUMMALOTE, MH.ESTORNO, MH.IDMOVHISTESTORNADO, B.NOSSONUMERO ");
+                    colunas.AppendLine("MH.IDMOVHIST, MH.IDMOV, MH.DATAHORA, MH.IDAGENTE, PU.NOMEPESSOA AS NMAGENTE, MH.IDMOVTIPO, MT.DESCRICAO AS NMMOVTIPO, ");
+                    colunas.AppendLine("MH.IDMOVACAO, MA.DESCRICAO AS NMMOVACAO, ");
+                    colunas.AppendLine("MH.IDAGENTEORG, PORG.NOMEPESSOA AS NMAGENTEORG, ");
+                    colunas.AppendLine("MH.IDAGENTEDST, PDST.NOMEPESSOA AS NMAGENTEDST, ");
+                    colunas.AppendLine("MH.IDLOCALORG, LORG.NOME AS NMLOCALORG, ");
+                    colunas.AppendLine("MH.IDLOCALDST, LDST.NOME AS NMLOCALDST, ");
+                    colunas.AppendLine("MH.IDMOVSTATUSORG, SORG.DESCRICAO AS NMMOVSTATUSORG, ");
+                    colunas.AppendLine("MH.IDMOVSTATUSDST, SDST.DESCRICAO AS NMMOVSTATUSDST, ");
+                    colunas.AppendLine("MH.NUMMALOTE, MH.ESTORNO, MH.IDMOVHISTESTORNADO, B.NOSSONUMERO ");
 
                     from.AppendLine("POSMOVHIST MH ");
                     // The recording agent, type, action and both statuses are INNER JOINs, so a
@@ -252,7 +252,7 @@ namespace RedeVendaPos.Classes.PosMov
 
                     // Entries are grouped by movement with the newest entry first within each
                     // movement.
-                    READ.Pesquisar(dt, from.ToString(), campos, campos1.ToString(), "MH.IDMOV, MH.IDMOVHIST DESC", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
+                    READ.Pesquisar(dt, from.ToString(), campos, colunas.ToString(), "MH.IDMOV, MH.IDMOVHIST DESC", null, ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
                     return dt;
                 }
             }
@@ -287,21 +287,21 @@ namespace RedeVendaPos.Classes.PosMov
                     campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[1].ValorPesquisa = idAgente;
 
-                    StringBuilder campos1 = new StringBuilder();
+                    StringBuilder colunas = new StringBuilder();
                     StringBuilder from = new StringBuilder();
                     StringBuilder whereAdic = new StringBuilder();
 
                     // NOSSONUMERO is returned as NULL so the result keeps the same columns as the
                     // full history query without joining the slip tables.
-                    campos1.AppendLine("MH.IDMOVHIST, MH.IDMOV, MH.DATAHORA, MH.IDAGENTE, PU.NOMEPESSOA AS NMAGENTE, MH.IDMOVTIPO, MT.DESCRICAO AS NMMOVTIPO, ");
-                    campos1.AppendLine("MH.IDMOVACAO, MA.DESCRICAO AS NMMOVACAO, ");
-                    campos1.AppendLine("MH.IDAGENTEORG, PORG.NOMEPESSOA AS NMAGENTEORG, ");
-                    campos1.AppendLine("MH.IDAGENTEDST, PDST.NOMEPESSOA AS NMAGENTEDST, ");
-                    campos1.AppendLine("MH.IDLOCALORG, LORG.NOME AS NMLOCALORG, ");
-                    campos1.AppendLine("MH.IDLOCALDST, LDST.NOME AS NMLOCALDST, ");
-                    campos1.AppendLine("MH.IDMOVSTATUSORG, SORG.DESCRICAO AS NMMOVSTATUSORG, ");
-                    campos1.AppendLine("MH.IDMOVSTATUSDST, SDST.DESCRICAO AS NMMOVSTATUSDST, ");
-                    campos1.AppendLine("MH.NUMMALOTE, MH.ESTORNO, MH.IDMOVHISTESTORNADO, NULL AS NOSSONUMERO ");
+                    colunas.AppendLine("MH.IDMOVHIST, MH.IDMOV, MH.DATAHORA, MH.IDAGENTE, PU.NOMEPESSOA AS NMAGENTE, MH.IDMOVTIPO, MT.DESCRICAO AS NMMOVTIPO, ");
+                    colunas.AppendLine("MH.IDMOVACAO, MA.DESCRICAO AS NMMOVACAO, ");
+                    colunas.AppendLine("MH.IDAGENTEORG, PORG.NOMEPESSOA AS NMAGENTEORG, ");
+                    colunas.AppendLine("MH.IDAGENTEDST, PDST.NOMEPESSOA AS NMAGENTEDST, ");
+                    colunas.AppendLine("MH.IDLOCALORG, LORG.NOME AS NMLOCALORG, ");
+                    colunas.AppendLine("MH.IDLOCALDST, LDST.NOME AS NMLOCALDST, ");
+                    colunas.AppendLine("MH.IDMOVSTATUSORG, SORG.DESCRICAO AS NMMOVSTATUSORG, ");
+                    colunas.AppendLine("MH.IDMOVSTATUSDST, SDST.DESCRICAO AS NMMOVSTATUSDST, ");
+                    colunas.AppendLine("MH.NUMMALOTE, MH.ESTORNO, MH.IDMOVHISTESTORNADO, NULL AS NOSSONUMERO ");
 
                     from.AppendLine("POSMOVHIST MH ");
                     from.AppendLine("INNER JOIN POSAGENTE AU ON MH.IDAGENTE = AU.IDAGENTE ");
@@ -326,7 +326,7 @@ namespace RedeVendaPos.Classes.PosMov
 
                     // Ordering by pouch number groups the latest entries of movements that share a
                     // pouch.
-                    READ.Pesquisar(dt, from.ToString(), campos, campos1.ToString(), "MH.NUMMALOTE, MH.IDMOV, MH.IDMOVHIST", whereAdic.ToString(), ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
+                    READ.Pesquisar(dt, from.ToString(), campos, colunas.ToString(), "MH.NUMMALOTE, MH.IDMOV, MH.IDMOVHIST", whereAdic.ToString(), ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
                     return dt;
                 }
             }
@@ -356,19 +356,19 @@ namespace RedeVendaPos.Classes.PosMov
                     campos.ListaCampos[0].TipoPesquisa = READ.DomTipoPesq.igualA;
                     campos.ListaCampos[0].ValorPesquisa = idMov;
 
-                    StringBuilder campos1 = new StringBuilder();
+                    StringBuilder colunas = new StringBuilder();
                     StringBuilder from = new StringBuilder();
                     StringBuilder whereAdic = new StringBuilder();
 
-                    campos1.AppendLine("MH.IDMOVHIST, MH.IDMOV, MH.DATAHORA, MH.IDAGENTE, PU.NOMEPESSOA AS NMAGENTE, MH.IDMOVTIPO, MT.DESCRICAO AS NMMOVTIPO, ");
-                    campos1.AppendLine("MH.IDMOVACAO, MA.DESCRICAO AS NMMOVACAO, ");
-                    campos1.AppendLine("MH.IDAGENTEORG, PORG.NOMEPESSOA AS NMAGENTEORG, ");
-                    campos1.AppendLine("MH.IDAGENTEDST, PDST.NOMEPESSOA AS NMAGENTEDST, ");
-                    campos1.AppendLine("MH.IDLOCALORG, LORG.NOME AS NMLOCALORG, ");
-                    campos1.AppendLine("MH.IDLOCALDST, LDST.NOME AS NMLOCALDST, ");
-                    campos1.AppendLine("MH.IDMOVSTATUSORG, SORG.DESCRICAO AS NMMOVSTATUSORG, ");
-                    campos1.AppendLine("MH.IDMOVSTATUSDST, SDST.DESCRICAO AS NMMOVSTATUSDST, ");
-                    campos1.AppendLine("MH.NUMMALOTE, MH.ESTORNO, MH.IDMOVHISTESTORNADO, NULL AS NOSSONUMERO ");
+                    colunas.AppendLine("MH.IDMOVHIST, MH.IDMOV, MH.DATAHORA, MH.IDAGENTE, PU.NOMEPESSOA AS NMAGENTE, MH.IDMOVTIPO, MT.DESCRICAO AS NMMOVTIPO, ");
+                    colunas.AppendLine("MH.IDMOVACAO, MA.DESCRICAO AS NMMOVACAO, ");
+                    colunas.AppendLine("MH.IDAGENTEORG, PORG.NOMEPESSOA AS NMAGENTEORG, ");
+                    colunas.AppendLine("MH.IDAGENTEDST, PDST.NOMEPESSOA AS NMAGENTEDST, ");
+                    colunas.AppendLine("MH.IDLOCALORG, LORG.NOME AS NMLOCALORG, ");
+                    colunas.AppendLine("MH.IDLOCALDST, LDST.NOME AS NMLOCALDST, ");
+                    colunas.AppendLine("MH.IDMOVSTATUSORG, SORG.DESCRICAO AS NMMOVSTATUSORG, ");
+                    colunas.AppendLine("MH.IDMOVSTATUSDST, SDST.DESCRICAO AS NMMOVSTATUSDST, ");
+                    colunas.AppendLine("MH.NUMMALOTE, MH.ESTORNO, MH.IDMOVHISTESTORNADO, NULL AS NOSSONUMERO ");
 
 
                     from.AppendLine("POSMOVHIST MH ");
@@ -403,7 +403,7 @@ namespace RedeVendaPos.Classes.PosMov
 
 
                     // The result has at most one row per movement, ordered by movement id.
-                    READ.Pesquisar(dt, from.ToString(), campos, campos1.ToString(), "MH.IDMOV, MH.IDMOVHIST", whereAdic.ToString(), ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
+                    READ.Pesquisar(dt, from.ToString(), campos, colunas.ToString(), "MH.IDMOV, MH.IDMOVHIST", whereAdic.ToString(), ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString);
                     return dt;
                 }
             }
